@@ -119,7 +119,7 @@ public class BotHUDWin : UIElement
         if (!SocialService.EnableMoreGame)
             return;
 
-        if (TORREREN_AppHelper.Instance.isLoadedMoreGame == false)
+        if (GOS_AppHelper.Instance.isLoadedMoreGame == false)
             return;
 
         SetInActiveLabel();

@@ -332,7 +332,7 @@ public class DummyFloorWin : UIElement
         this.Upgrade.gameObject.SetActive(true);
 
         // Max is drawn with the closed layout, not the open one.
-        if (floor.State == FloorState.Close || floor.State == FloorState.Max)
+        if (floor.State == FloorState.Closed || floor.State == FloorState.Max)
         {
             refreshCloseState(floor, floorTable, gradeTable);
         }

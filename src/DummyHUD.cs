@@ -145,7 +145,7 @@ public class DummyHUD : UIElement
     {
         // The user ID is appended to the event URL. eventType 1 opens a windowed view and 2 a
         // fullscreen one; other values do nothing.
-        string eventURL = SocialService.EventURL + TORREREN_AppHelper.Instance.TORREREN_UserID;
+        string eventURL = SocialService.EventURL + GOS_AppHelper.Instance.TORREREN_UserID;
 
         if (eventType == 1)
         {

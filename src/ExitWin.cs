@@ -30,7 +30,7 @@ public class ExitWin : UIElement
 
     public override void ChangeLanauge(LanguageType type)
     {
-        if (this.controller == null)
+        if (controller == null)
             return;
 
         SetupFixedLabel();

@@ -5,11 +5,11 @@ using System;
 /// </summary>
 public class MoregameElementData : IReuseCellData
 {
-  public TORREREN_AppHelper.LoadedSpriteInfo MoreGameData;
+  public GOS_AppHelper.LoadedSpriteInfo MoreGameData;
   public UIController Controller;
   private int _index;
 
-  public MoregameElementData(TORREREN_AppHelper.LoadedSpriteInfo moreGameData, UIController controller)
+  public MoregameElementData(GOS_AppHelper.LoadedSpriteInfo moreGameData, UIController controller)
   {
     this.MoreGameData = moreGameData;
     this.Controller = controller;

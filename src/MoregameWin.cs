@@ -14,7 +14,7 @@ public class MoregameWin : UIElement
   /// </summary>
   public override void Show()
   {
-    List<TORREREN_AppHelper.LoadedSpriteInfo> list_ImageMoreGame = TORREREN_AppHelper.Instance.List_ImageMoreGame;
+    List<GOS_AppHelper.LoadedSpriteInfo> list_ImageMoreGame = GOS_AppHelper.Instance.List_ImageMoreGame;
     if (list_ImageMoreGame.Count <= 0)
       return;
     // All items are added before the cells are fetched, so every created cell can get its click
@@ -45,7 +45,7 @@ public class MoregameWin : UIElement
   {
     // The id is idx_info from a cell and indexes List_MoreGame directly, so both lists must share
     // that numbering.
-    TORREREN_AppHelper.MoreGameData moreGameData = TORREREN_AppHelper.Instance.List_MoreGame[id];
+    GOS_AppHelper.MoreGameData moreGameData = GOS_AppHelper.Instance.List_MoreGame[id];
     if (moreGameData == null)
       return;
     string linkUrlAos = moreGameData.link_url_aos;

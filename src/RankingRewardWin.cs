@@ -49,7 +49,7 @@ public class RankingRewardWin : UIElement
 	{
 		RewardButton.isEnabled = true;
 		UIElement.controller.ShowLoading();
-		TORREREN_AppHelper.Instance.Rank_GetLastMyWeeklyRanking(UIElement.controller.GetStat().Nickname, (bool result, Dictionary<string, object> dic) =>
+		GOS_AppHelper.Instance.Rank_GetLastMyWeeklyRanking(UIElement.controller.GetStat().Nickname, (bool result, Dictionary<string, object> dic) =>
 		{
 			UIElement.controller.HideLoading();
 			if (!result || dic == null || !dic.ContainsKey("data"))
@@ -122,7 +122,7 @@ public class RankingRewardWin : UIElement
 		UIElement.controller.GetStat().LastWeekNum = (int)Weekly;
 		SocialService.LogAnalytics("Request_RankingReward");
 		ProjectSetting projectSetting = UIElement.controller.GetDataTable(TableDataID.ProjectSetting) as ProjectSetting;
-		TORREREN_AppHelper.Instance.TORREREN_MailCS("Request Reward", TORREREN_AppHelper.Instance.TORREREN_UserID, (projectSetting != null) ? projectSetting.Setting.Version : "unknown");
+		GOS_AppHelper.Instance.TORREREN_MailCS("Request Reward", GOS_AppHelper.Instance.TORREREN_UserID, (projectSetting != null) ? projectSetting.Setting.Version : "unknown");
 	}
 
 	public override void Hide()

@@ -113,7 +113,7 @@ public class ShopBannerPanel : UIElement
 
         SocialService.BuyItem(productID, string.Empty, (result) =>
         {
-            if (result != GOS_AppHelper.PurchaseResult.SUCCESS)
+            if (result != GOS_AppHelper.PurchaseResult.Complete)
             {
                 return;
             }

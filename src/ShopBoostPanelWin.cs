@@ -144,7 +144,7 @@ public class ShopBoostPanel : UIElement
         {
             ShopBoostElementData info = new ShopBoostElementData(list[cellIndex], (cellIndex + 1 >= list.Count) ? null : list[cellIndex + 1],
                                                                 controller.GetDataTable(TableDataID.BoostInfo) as BoostInfoTable,
-                                                                this.controller);
+                                                                controller);
 
             info.Index = id;
             Grid.AddItem(info, false);

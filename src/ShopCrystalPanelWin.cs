@@ -142,7 +142,7 @@ public class ShopCrystalPanel : UIElement
         {
             ShopCrystalElementData info = new ShopCrystalElementData(list[cellIndex], (cellIndex + 1 >= list.Count) ? null : list[cellIndex + 1], 
                                                                 controller.GetDataTable(TableDataID.TierInfo) as TierInfoTable, 
-                                                                this.controller);
+                                                                controller);
 
             info.Index = id;
             Grid.AddItem(info, false);
@@ -180,7 +180,7 @@ public class ShopCrystalPanel : UIElement
 
         SocialService.BuyItem(productID, string.Empty, (result) =>
         {
-            if (result != GOS_AppHelper.PurchaseResult.SUCCESS)
+            if (result != GOS_AppHelper.PurchaseResult.Complete)
             {
                 return;
             }

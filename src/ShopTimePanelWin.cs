@@ -133,7 +133,7 @@ public class ShopTimePanel : UIElement
         {
             ShopTimeElementData info = new ShopTimeElementData(list[cellIndex], (cellIndex + 1 >= list.Count) ? null : list[cellIndex + 1],
                                                                 controller.GetDataTable(TableDataID.TierInfo) as TierInfoTable,
-                                                                this.controller);
+                                                                controller);
 
             info.Index = id;
             Grid.AddItem(info, false);

@@ -103,7 +103,7 @@ public class StarterPackWin : UIElement
         SocialService.BuyItem(iapKey, string.Empty, (result) =>
         {
             Hide();
-            if (result != TORREREN_AppHelper.PurchaseResult.SUCCESS)
+            if (result != GOS_AppHelper.PurchaseResult.Complete)
             {
                 return;
             }

@@ -1,5 +1,147 @@
-// Engine stand-in (Unity is not rebuilt): placeholder, filled in by the engine stand-in work.
+// Stand-in for the Unity engine (not available here): UnityEngine.Object — names, the "destroyed equals null" rule, Instantiate, Destroy.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
-    internal static class Placeholder { }
+    public class Object
+    {
+        static int nextInstanceId = 1;
+        string objectName = "";
+        int instanceId;
+        internal bool destroyed;
+
+        public Object()
+        {
+            instanceId = nextInstanceId++;
+        }
+
+        public virtual string name
+        {
+            get { return objectName; }
+            set { objectName = value; }
+        }
+
+        public int GetInstanceID()
+        {
+            return instanceId;
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
+
+        public override bool Equals(object other)
+        {
+            return this == (other as Object);
+        }
+
+        public override int GetHashCode()
+        {
+            return instanceId;
+        }
+
+        static bool IsNull(Object o)
+        {
+            return ReferenceEquals(o, null) || o.destroyed;
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = IsNull(a), bNull = IsNull(b);
+            if (aNull || bNull)
+                return aNull && bNull;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return !IsNull(o);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Serialized.Instantiate(original, null, false, null, null);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Serialized.Instantiate(original, parent, false, null, null);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
+        {
+            return (T)Serialized.Instantiate(original, parent, instantiateInWorldSpace, null, null);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Serialized.Instantiate(original, null, false, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)Serialized.Instantiate(original, parent, false, position, rotation);
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            return Serialized.Instantiate(original, null, false, null, null);
+        }
+
+        // Destroyed at the end of the frame.
+        public static void Destroy(Object obj)
+        {
+            PlayerLoop.QueueDestroy(obj, 0f);
+        }
+
+        public static void Destroy(Object obj, float t)
+        {
+            PlayerLoop.QueueDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            PlayerLoop.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if (go == null && target is Component)
+                go = ((Component)target).gameObject;
+            if (go != null)
+                go.transform.root.gameObject.dontDestroyOnLoad = true;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            T[] all = FindObjectsOfType<T>();
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in PlayerLoop.LiveObjects())
+            {
+                if (!go.activeInHierarchy)
+                    continue;
+                if (go is T)
+                    found.Add((T)(Object)go);
+                foreach (Component c in go.components)
+                {
+                    if (c is T && (!(c is Behaviour) || ((Behaviour)c).enabled))
+                        found.Add((T)(Object)c);
+                }
+            }
+            return found.ToArray();
+        }
+    }
 }

@@ -1,0 +1,9 @@
+/// <summary>
+/// A table loaded from the data files: its row count and a row by its int key.
+/// </summary>
+public interface IInfoTable
+{
+    int GetCount();
+
+    baseInfo GetData(int key);
+}

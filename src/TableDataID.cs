@@ -1,0 +1,37 @@
+/// <summary>
+/// Keys of the tables held by DataManager.
+/// </summary>
+public enum TableDataID
+{
+    VipInfo = 0,
+    VipGradeInfo,
+    FloorInfo,
+    AdvisorInfo,
+    BoostInfo,
+    NPCInfo,
+    BuildingInfo,
+    EventNPCRewardInfo,
+    BizGradeInfo,
+    StoreGradeInfo,
+    IdolGroupInfo,
+    IdolShapeInfo,
+    ShopInfo,
+    PackageInfo,
+    TierInfo,
+    AppConfigInfo,
+    BalanceFactorInfo,
+    StringInfo,
+    RankingRewardInfo,
+    ProjectSetting,
+    FameGradeInfo,
+    F1LevelInfo,
+    F2LevelInfo,
+    F3LevelInfo,
+    F4LevelInfo,
+    F5LevelInfo,
+    F6LevelInfo,
+    F7LevelInfo,
+    F8LevelInfo,
+    F9LevelInfo,
+    Max,
+}
