@@ -179,9 +179,9 @@ public class Building : MonoBehaviour, IEconomyBuilding
             Floor floor = GetFloor(i);
             if (floor != null)
             {
-                // A saved remaining time above CloseGainerTime resumes the floor as ReadyToGain.
-                // Any other value resumes it as Open.
-                floor.ChangeState(data.FloorsRemainTime[i] > Constants.CloseGainerTime ? FloorState.ReadyToGain : FloorState.Open);
+                // A saved remaining time above the CloseGainerTime marker resumes the floor as Open
+                // with that time left; the marker itself means the floor was still closed.
+                floor.ChangeState(data.FloorsRemainTime[i] > Constants.CloseGainerTime ? FloorState.Open : FloorState.Closed);
                 floor.Gainer.SetRemainTime(data.FloorsRemainTime[i]);
 
                 gameController.AddNPC(floor.MyFloor, 1);

@@ -494,7 +494,7 @@ public class GameStat
 		ReceivedReward = reward;
 	}
 
-	public bool EnableSound { get; set; }
+	public bool EnableSound { get; set; } = true;
 
 	public LanguageType Language { get; set; }
 

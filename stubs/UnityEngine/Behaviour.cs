@@ -17,10 +17,5 @@ namespace UnityEngine
                     PlayerLoop.Refresh((MonoBehaviour)this);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && owner != null && owner.activeInHierarchy; }
-        }
     }
 }

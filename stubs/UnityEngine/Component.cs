@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (not available here): Component — a part of a GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -23,25 +21,9 @@ namespace UnityEngine
             set { if (owner != null) owner.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return owner.tag == tag;
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -49,34 +31,9 @@ namespace UnityEngine
             return owner.GetComponents<T>();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return owner.GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return owner.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return owner.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
         }
     }
 }

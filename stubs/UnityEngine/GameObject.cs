@@ -15,10 +15,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -62,11 +58,6 @@ namespace UnityEngine
             PlayerLoop.RefreshTree(this);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -87,16 +78,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c))
-                    return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
@@ -106,11 +87,6 @@ namespace UnityEngine
                     found.Add((T)(object)c);
             }
             return found.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -144,19 +120,6 @@ namespace UnityEngine
                 CollectInChildren(child.gameObject, includeInactive, found);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transformComponent; t != null; t = t.parentTransform)
-            {
-                if (!t.gameObject.activeInHierarchy)
-                    continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null)
-                    return c;
-            }
-            return default(T);
-        }
-
         // The first active object with this name (a path with '/' is followed from a root object).
         public static GameObject Find(string name)
         {
@@ -174,15 +137,6 @@ namespace UnityEngine
                     return t.gameObject;
             }
             return null;
-        }
-
-        public void SendMessage(string methodName)
-        {
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour)
-                    PlayerLoop.Call((MonoBehaviour)c, methodName);
-            }
         }
     }
 }

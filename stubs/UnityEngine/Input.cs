@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -13,16 +12,10 @@ namespace UnityEngine
     {
         static bool pointerDown;
         static bool pointerUp;
-        static bool pointerHeld;
         static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; private set; }
         public static bool multiTouchEnabled { get; set; }
-
-        public static int touchCount
-        {
-            get { return 0; }
-        }
 
         public static bool GetMouseButtonDown(int button)
         {
@@ -34,17 +27,7 @@ namespace UnityEngine
             return button == 0 && pointerUp;
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && pointerHeld;
-        }
-
         public static bool GetKeyDown(KeyCode key)
-        {
-            return keysDown.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
         {
             return keysDown.Contains(key);
         }
@@ -54,10 +37,6 @@ namespace UnityEngine
             mousePosition = screenPosition;
             pointerDown = down;
             pointerUp = up;
-            if (down)
-                pointerHeld = true;
-            if (up)
-                pointerHeld = false;
         }
 
         internal static void PressKey(KeyCode key)
@@ -76,7 +55,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            pointerHeld = false;
             mousePosition = Vector3.zero;
             multiTouchEnabled = false;
         }

@@ -10,7 +10,7 @@ namespace UnityEngine
         internal bool onEnableCalled;
         internal bool started;
         internal bool held;          // created while a scene is being built: wakes after the build
-        internal int order;          // creation order
+        internal System.Reflection.MethodInfo[] frameMethods;
 
         public MonoBehaviour()
         {
@@ -20,21 +20,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return PlayerLoop.StartCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            PlayerLoop.StopCoroutine(this, routine, null);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            PlayerLoop.StopCoroutine(this, null, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            PlayerLoop.StopAllCoroutines(this);
         }
 
         public void Invoke(string methodName, float time)
@@ -55,16 +40,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             PlayerLoop.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return PlayerLoop.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            System.Console.WriteLine(message);
         }
     }
 }

@@ -22,11 +22,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -67,32 +62,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Serialized.Instantiate(original, null, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Serialized.Instantiate(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Serialized.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Serialized.Instantiate(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Serialized.Instantiate(original, parent, false, position, rotation);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Serialized.Instantiate(original, null, false, null, null);
+            return (T)Serialized.Instantiate(original);
         }
 
         // Destroyed at the end of the frame.
@@ -137,7 +107,7 @@ namespace UnityEngine
                     found.Add((T)(Object)go);
                 foreach (Component c in go.components)
                 {
-                    if (c is T && (!(c is Behaviour) || ((Behaviour)c).enabled))
+                    if (c is T)
                         found.Add((T)(Object)c);
                 }
             }

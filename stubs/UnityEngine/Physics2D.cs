@@ -16,12 +16,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
     }
 
     public static class Physics2D
@@ -53,7 +47,6 @@ namespace UnityEngine
                     {
                         best = distance;
                         hit.collider = box;
-                        hit.point = origin;
                     }
                 }
             }

@@ -28,9 +28,12 @@ namespace UnityEngine
         static List<Coroutine> coroutines = new List<Coroutine>();
         static List<DelayedCall> invokes = new List<DelayedCall>();
         static List<QueuedDestroy> destroyQueue = new List<QueuedDestroy>();
-        static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static Dictionary<Tuple<Type, string, int>, MethodInfo> methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
+        static readonly object[] NoArgs = new object[0];
         static int buildDepth;
-        static int nextOrder;
+
+        // True while a scene, a prefab or a copy is being built.
+        internal static bool Building { get { return buildDepth > 0; } }
 
         internal static void Clear()
         {
@@ -56,7 +59,6 @@ namespace UnityEngine
 
         internal static void Created(MonoBehaviour b)
         {
-            b.order = nextOrder++;
             behaviours.Add(b);
             if (buildDepth > 0)
             {
@@ -140,7 +142,7 @@ namespace UnityEngine
 
         static MethodInfo FindMethod(Type type, string name, int parameterCount)
         {
-            string key = type.FullName + ":" + name + ":" + parameterCount;
+            Tuple<Type, string, int> key = Tuple.Create(type, name, parameterCount);
             MethodInfo found;
             if (methods.TryGetValue(key, out found))
                 return found;
@@ -161,29 +163,37 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool HasMethod(MonoBehaviour b, string name)
+        // Start, Update, LateUpdate and OnGUI of the script's class, looked up once.
+        static MethodInfo[] FrameMethods(MonoBehaviour b)
         {
-            return FindMethod(b.GetType(), name, 0) != null;
+            if (b.frameMethods == null)
+            {
+                Type t = b.GetType();
+                b.frameMethods = new MethodInfo[] { FindMethod(t, "Start", 0), FindMethod(t, "Update", 0), FindMethod(t, "LateUpdate", 0), FindMethod(t, "OnGUI", 0) };
+            }
+            return b.frameMethods;
         }
 
         // Calls a message method of the script if it has one; exceptions are logged, as Unity does.
-        internal static object Call(MonoBehaviour b, string name, params object[] args)
+        internal static void Call(MonoBehaviour b, string name, params object[] args)
         {
-            MethodInfo m = FindMethod(b.GetType(), name, args.Length);
+            Run(b, FindMethod(b.GetType(), name, args.Length), args);
+        }
+
+        static void Run(MonoBehaviour b, MethodInfo m, object[] args)
+        {
             if (m == null)
-                return null;
+                return;
             try
             {
                 object result = m.Invoke(b, args);
                 if (result is IEnumerator && b.owner != null && !b.destroyed)
                     StartCoroutine(b, (IEnumerator)result);
-                return result;
             }
             catch (TargetInvocationException e)
             {
                 LogException(e.InnerException);
             }
-            return null;
         }
 
         internal static void LogException(Exception e)
@@ -202,25 +212,25 @@ namespace UnityEngine
                 if (b.onEnableCalled && !b.started && !b.destroyed)
                 {
                     b.started = true;
-                    Call(b, "Start");
+                    Run(b, FrameMethods(b)[0], NoArgs);
                 }
             }
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (b.onEnableCalled && b.started && !b.destroyed)
-                    Call(b, "Update");
+                    Run(b, FrameMethods(b)[1], NoArgs);
             }
             ResumeCoroutines(false);
             RunInvokes();
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (b.onEnableCalled && b.started && !b.destroyed)
-                    Call(b, "LateUpdate");
+                    Run(b, FrameMethods(b)[2], NoArgs);
             }
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (b.onEnableCalled && !b.destroyed)
-                    Call(b, "OnGUI");
+                    Run(b, FrameMethods(b)[3], NoArgs);
             }
             ResumeCoroutines(true);
             foreach (QueuedDestroy d in destroyQueue.ToArray())
@@ -256,7 +266,6 @@ namespace UnityEngine
             }
             Coroutine co = new Coroutine();
             co.owner = b;
-            co.routine = routine;
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -331,15 +340,6 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.done);
         }
 
-        internal static void StopCoroutine(MonoBehaviour b, Coroutine routine, IEnumerator enumerator)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if (ReferenceEquals(co.owner, b) && ((routine != null && co == routine) || (enumerator != null && co.routine == enumerator)))
-                    co.done = true;
-            }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour b)
         {
             foreach (Coroutine co in coroutines)
@@ -385,11 +385,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour b, string method)
         {
             invokes.RemoveAll(c => ReferenceEquals(c.target, b) && (method == null || c.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour b, string method)
-        {
-            return invokes.Exists(c => ReferenceEquals(c.target, b) && c.method == method);
         }
 
         // ---- Destroy ----

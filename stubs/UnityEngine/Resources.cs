@@ -36,7 +36,7 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path, Type systemTypeInstance)
+        static Object Load(string path, Type systemTypeInstance)
         {
             GameObject prefab;
             if (prefabs.TryGetValue(path, out prefab))
@@ -50,6 +50,9 @@ namespace UnityEngine
                         return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
                 }
             }
+            // Sound that is only a blank .wav placeholder in the Resources folder loads as a blank clip.
+            if (systemTypeInstance == typeof(Object) && File.Exists(Path.Combine(EngineHost.ResourcesPath, path + ".wav")))
+                systemTypeInstance = typeof(AudioClip);
             if (systemTypeInstance == typeof(Sprite) || systemTypeInstance == typeof(AudioClip)
                 || systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture))
             {

@@ -13,7 +13,7 @@ namespace UnityEngine.SceneManagement
         // Done at the start of the next frame, as Unity does.
         public static void LoadScene(int sceneBuildIndex)
         {
-            LoadSceneAsync(sceneBuildIndex);
+            Queue(sceneBuildIndex);
         }
 
         public static void LoadScene(string sceneName)
@@ -29,10 +29,10 @@ namespace UnityEngine.SceneManagement
                 Console.WriteLine("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
                 return null;
             }
-            return LoadSceneAsync(index);
+            return Queue(index);
         }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
+        static AsyncOperation Queue(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= builds.Count)
             {

@@ -4,16 +4,12 @@ namespace UnityEngine
     public enum ScreenOrientation
     {
         Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
+        PortraitUpsideDown = 2
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -38,6 +34,6 @@ namespace UnityEngine
             get { return ScreenOrientation.Portrait; }
         }
 
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; }
     }
 }

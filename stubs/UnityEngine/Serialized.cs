@@ -25,7 +25,7 @@ namespace UnityEngine
         // A field the scene file would hold: public or [SerializeField], not static, readonly, [NonSerialized] or a delegate.
         static bool IsSerialized(FieldInfo f)
         {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && (f.Attributes & FieldAttributes.NotSerialized) == 0
+            return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
                 && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
         }
@@ -52,9 +52,12 @@ namespace UnityEngine
             return c;
         }
 
-        // Null serialized fields of the game's classes get what a scene gives them.
+        // Null serialized fields of the game's classes get what a scene gives them; a component added
+        // while the game runs gets only empty strings, lists and arrays, as in Unity.
         static void Fill(Component c, int depth)
         {
+            if (!PlayerLoop.Building)
+                depth = MaxDepth;
             foreach (FieldInfo f in DeclaredFields(c.GetType(), false))
             {
                 if (!IsSerialized(f) || f.GetValue(c) != null)
@@ -87,8 +90,10 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original)
         {
+            if (original == null)
+                throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original is Component ? ((Component)original).gameObject : original as GameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             List<Component> sources = new List<Component>();
@@ -97,20 +102,7 @@ namespace UnityEngine
             {
                 copy = CopyTree(source, map, sources);
                 copy.name = source.name + "(Clone)";
-                if (parent != null)
-                {
-                    copy.transform.parentTransform = parent;
-                    parent.children.Add(copy.transform);
-                }
-                if (position.HasValue)
-                {
-                    copy.transform.position = position.Value;
-                    copy.transform.localRotation = rotation.Value;
-                }
-                else if (parent == null || instantiateInWorldSpace)
-                {
-                    copy.transform.position = source.transform.position;
-                }
+                copy.transform.localPosition = source.transform.position;
                 foreach (Component from in sources)
                     CopyFields(from, (Component)map[from], map);
             });
@@ -185,6 +177,15 @@ namespace UnityEngine
                 IList copy = (IList)Activator.CreateInstance(type);
                 foreach (object item in (IList)value)
                     copy.Add(Remap(item, map));
+                return copy;
+            }
+            // A [Serializable] class of the game's is stored inside the object, so the copy gets its own.
+            if (type.IsClass && !IsEngine(type) && type.Assembly != typeof(object).Assembly && type.IsDefined(typeof(SerializableAttribute), false))
+            {
+                object copy = Activator.CreateInstance(type, true);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (IsSerialized(f))
+                        f.SetValue(copy, Remap(f.GetValue(value), map));
                 return copy;
             }
             return value;

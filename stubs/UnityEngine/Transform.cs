@@ -42,11 +42,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public void SetParent(Transform p)
         {
             SetParent(p, true);
@@ -63,11 +58,6 @@ namespace UnityEngine
             if (worldPositionStays)
                 position = world;
             PlayerLoop.RefreshTree(gameObject);
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         // Path of child names joined by '/', inactive children included.

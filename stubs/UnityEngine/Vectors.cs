@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not available here): Vector2, Vector3, Vector4, Quaternion and Rect value types.
+// Stand-in for the Unity engine (not available here): Vector2, Vector3, Quaternion and Rect value types.
 using System;
 
 namespace UnityEngine
@@ -75,31 +75,6 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
     }
 
-    public struct Vector4
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
-
-        public static bool operator ==(Vector4 a, Vector4 b) { return a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w; }
-        public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
-
-        public override bool Equals(object other) { return other is Vector4 && this == (Vector4)other; }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
-    }
-
     public struct Quaternion
     {
         public float x;
@@ -139,14 +114,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public float xMin { get { return x; } }
         public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal float resumeAt;

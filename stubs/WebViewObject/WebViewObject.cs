@@ -23,7 +23,6 @@ public class WebViewObject : MonoBehaviour
     public void SetMargins(int left, int top, int right, int bottom)
     {
         Margins = new int[] { left, top, right, bottom };
-        Debug.Log("[WebView] SetMargins " + left + " " + top + " " + right + " " + bottom);
     }
 
     public void SetVisibility(bool visible)
