@@ -382,7 +382,7 @@ public class GameHost
     {
         for (; t != null; t = t.parent)
         {
-            if (t.GetComponent<UIElement>() != null)
+            if (t.GetComponent<UIElement>() != null && t.GetComponent<UIManager>() == null)
                 return true;
         }
         return false;

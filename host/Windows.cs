@@ -86,6 +86,12 @@ public static class Windows
         win.Grids.Add(Child(win, "AdvisorGrid").transform);
         win.RootNodes.Add(Child(win, "VIPRoot"));
         win.RootNodes.Add(Child(win, "AdvisorRoot"));
+        // The quick-buy panel (manager tab only) and each tab's description sit under their roots.
+        Nest(win, "QuickRoot", "QuickName", "QuickDesc", "QuickButton", "QuickbuyTitle", "QuickbuyDesc");
+        Nest(win, "QuickButton", "QuickButtonMoney", "QuickButtonDigit");
+        Reparent(win.StaffDescBig.transform, win.RootNodes[0].transform);
+        Reparent(win.StaffDescSmall.transform, win.RootNodes[0].transform);
+        Reparent(win.AdvisorDesc.transform, win.RootNodes[1].transform);
         Tabs(win, 1, "VIPToggle", "AdvisorToggle");
         win.Grids[1].gameObject.SetActive(false);
         win.RootNodes[1].SetActive(false);
@@ -100,7 +106,10 @@ public static class Windows
     {
         CellTemplate<IdolSkinElementWin>(win.skinPanel.Grid);
         CellTemplate<IdolPetElementWin>(win.petPanel.Grid);
-        Tabs(win, 2, "InfoToggle", "SkinToggle", "PetToggle");
+        UIToggle[] tabs = Tabs(win, 2, "InfoToggle", "SkinToggle", "PetToggle");
+        EventDelegate.Add(tabs[0].onChange, win.OnInfoToggleChanged);
+        EventDelegate.Add(tabs[1].onChange, win.OnSkinToggleChanged);
+        EventDelegate.Add(tabs[2].onChange, win.OnPetToggleChanged);
         win.skinPanel.gameObject.SetActive(false);
         win.petPanel.gameObject.SetActive(false);
     }
@@ -109,7 +118,9 @@ public static class Windows
     {
         CellTemplate<SupportFanElementWin>(win.SpecialFanPanel.Grid);
         CellTemplate<SupportTruckElementWin>(win.FoodTruckPanel.Grid);
-        Tabs(win, 3, "SpecialFanToggle", "FoodTruckToggle");
+        UIToggle[] tabs = Tabs(win, 3, "SpecialFanToggle", "FoodTruckToggle");
+        EventDelegate.Add(tabs[0].onChange, win.OnSpecialFanToggleChanged);
+        EventDelegate.Add(tabs[1].onChange, win.OnFoodTruckToggleChanged);
         win.FoodTruckPanel.gameObject.SetActive(false);
     }
 

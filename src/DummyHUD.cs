@@ -374,6 +374,6 @@ public class DummyHUD : UIElement
         TimeSpan remainTime = TimeSpan.FromTicks(time);
 
         StarterPackRemainTimeLabel.text = string.Format("{0:F0}:{1}:{2}", 
-            (Mathf.Max(0, (float)remainTime.TotalHours - 1f)), remainTime.Minutes, remainTime.Seconds);
+            Mathf.Max(0, (int)remainTime.TotalHours), remainTime.Minutes, remainTime.Seconds);
     }
 }

@@ -91,7 +91,7 @@ public class ManagementSkinPanel : UIElement
         IdolShapeInfo shapeInfo = idolShapeTable.GetData(selectSkinId) as IdolShapeInfo;
 
         // Swaps the idol model in the special idol room floor of the current building.
-        controller.GetNPCManager().ChangeIdolSkin(controller.GetStat(), controller.GetFloor(Constants.SpecialFloorIdolRoom), controller.GetCurrentBuilding().GetFloorRoot(), groupInfo, shapeInfo);
+        controller.GetNPCManager().ChangeIdolSkin(controller.GetStat(), controller.GetFloor(Constants.SpecialFloorIdolRoom), controller.GetFloor(Constants.SpecialFloorIdolRoom).transform, groupInfo, shapeInfo);
         
         // Rebinding moves the selected marker to the newly equipped skin.
         this.Grid.UpdateAllCellData();

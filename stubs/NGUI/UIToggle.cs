@@ -15,6 +15,7 @@ public class UIToggle : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     bool mValue;
+    bool mStarted;
 
     public bool value
     {
@@ -37,6 +38,13 @@ public class UIToggle : MonoBehaviour
         if (mValue == state)
             return;
 
+        // Before it starts a toggle only keeps its state; Start tells the handlers.
+        if (!mStarted)
+        {
+            mValue = state;
+            return;
+        }
+
         // Turning one on turns off the others of its group.
         if (state && group != 0)
         {
@@ -51,11 +59,22 @@ public class UIToggle : MonoBehaviour
         mValue = state;
 
         if (notify)
-        {
-            UIToggle previous = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = previous;
-        }
+            Notify();
+    }
+
+    // As NGUI does when a toggle starts: the one that starts on tells its handlers.
+    void Start()
+    {
+        mStarted = true;
+        if (mValue)
+            Notify();
+    }
+
+    void Notify()
+    {
+        UIToggle previous = current;
+        current = this;
+        EventDelegate.Execute(onChange);
+        current = previous;
     }
 }

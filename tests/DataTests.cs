@@ -1,0 +1,25 @@
+using System;
+using Xunit;
+
+public class DataTests
+{
+    [Fact]
+    public void InitLoadsEveryTableWithRows()
+    {
+        var data = new DataManager();
+        data.Init();
+
+        int loaded = 0;
+        foreach (TableDataID id in Enum.GetValues(typeof(TableDataID)))
+        {
+            if (data.GetTable(id) == null)
+                continue;
+            loaded++;
+            if (id != TableDataID.ProjectSetting)
+                Assert.True(data.GetCount(id) > 0, id + " has no rows");
+        }
+        Assert.Equal(28, loaded);
+        Assert.NotEmpty(((ProjectSetting)data.GetTable(TableDataID.ProjectSetting)).Setting.ReviewURL);
+        Assert.NotEqual(string.Empty, data.GetStrInfoText(StableKey.AppTitle, LanguageType.Jpn));
+    }
+}
