@@ -64,12 +64,19 @@ public static class Windows
     // The bottom bar slides its windows in: each tween sits on the window it moves.
     static void BotHUD(BotHUDWin hud, Dictionary<string, UIElement> wins)
     {
-        hud.TweenMoreGameWin = wins[WinNames.MoreGameWin].gameObject.AddComponent<TweenPosition>();
-        hud.TweenManagementWin = wins[WinNames.ManagementWin].gameObject.AddComponent<TweenPosition>();
-        hud.TweenStaffWin = wins[WinNames.StaffWin].gameObject.AddComponent<TweenPosition>();
-        hud.TweenSupporterWin = wins[WinNames.SupporterWin].gameObject.AddComponent<TweenPosition>();
-        hud.TweenBuyBoostWin = wins[WinNames.ShopWin].gameObject.AddComponent<TweenPosition>();
-        hud.TweenMarketWin = wins[WinNames.ShopWin].gameObject.AddComponent<TweenPosition>();
+        hud.TweenMoreGameWin = SlideIn(wins[WinNames.MoreGameWin]);
+        hud.TweenManagementWin = SlideIn(wins[WinNames.ManagementWin]);
+        hud.TweenStaffWin = SlideIn(wins[WinNames.StaffWin]);
+        hud.TweenSupporterWin = SlideIn(wins[WinNames.SupporterWin]);
+        hud.TweenBuyBoostWin = hud.TweenMarketWin = SlideIn(wins[WinNames.ShopWin]);
+    }
+
+    // The window's own tween: it closes the window when it has played back (FinishTweener).
+    static UITweener SlideIn(UIElement win)
+    {
+        win.Tweener = win.gameObject.AddComponent<TweenPosition>();
+        win.Tweener.AddOnFinished(new EventDelegate.Callback(win.FinishTweener));
+        return win.Tweener;
     }
 
     static void IdolSelect(IdolSelectWin win)
@@ -92,7 +99,9 @@ public static class Windows
         Reparent(win.StaffDescBig.transform, win.RootNodes[0].transform);
         Reparent(win.StaffDescSmall.transform, win.RootNodes[0].transform);
         Reparent(win.AdvisorDesc.transform, win.RootNodes[1].transform);
-        Tabs(win, 1, "VIPToggle", "AdvisorToggle");
+        UIToggle[] tabs = Tabs(win, 1, "VIPToggle", "AdvisorToggle");
+        EventDelegate.Add(tabs[0].onChange, win.ShowVIPUpgrade);
+        EventDelegate.Add(tabs[1].onChange, win.ShowAdvisorUpgrade);
         win.Grids[1].gameObject.SetActive(false);
         win.RootNodes[1].SetActive(false);
     }

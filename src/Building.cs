@@ -131,6 +131,7 @@ public class Building : MonoBehaviour, IEconomyBuilding
 
         Stat.StarterPackEndTicks = data.StarterPackEndTicks;
         Stat.WriteReview = data.WriteReview;
+        Stat.SetReceivedReward(data.LastWeekNum, data.ReceivedReward);
 
         if (data.HaveSkinID != null)
             for (int i = 0; i < data.HaveSkinID.Count; i++)

@@ -82,6 +82,12 @@ public class ServerFeaturesTests
             s.Run("tap UI Root/PopupRankingRewardWin/RewardButton OnClickRewardButton");
             Assert.Equal(lastWeek, s.Stat.LastWeekNum);
             Assert.Contains(EngineHost.OpenedURLs, url => url.StartsWith("mailto:") && url.Contains("Request%20Reward"));
+
+            // The recorded week is saved and comes back with the game.
+            s.Run("pause");
+            s.Start();
+            s.Run("wait 2");
+            Assert.Equal(lastWeek, s.Stat.LastWeekNum);
         }
     }
 
