@@ -129,7 +129,7 @@ public class ServerFeaturesTests
 
             Assert.True(s.IsOpen(WinNames.WebViewWin));
             WebViewWin win = s.Window<WebViewWin>(WinNames.WebViewWin);
-            Assert.Equal("https://event.example/IdolTower/event?uid=" + GOS_AppHelper.Instance.TORREREN_UserID, win.webViewObject.Url);
+            Assert.Equal("https://event.example/event?uid=" + GOS_AppHelper.Instance.TORREREN_UserID, win.webViewObject.Url);
             Assert.True(win.webViewObject.Visible);
         }
     }
