@@ -56,7 +56,8 @@ public class ServerFeaturesTests
             GOS_AppHelper.Instance.Rank_SendRankingPoint(20000, "Tester", null);
             s.Start();
             s.Run("wait 3");
-            Assert.Equal(20000, s.Stat.POP);
+            // The server's 20000 replaces the saved 12345; the seconds played since may add a little.
+            Assert.InRange(s.Stat.POP, 20000, 20100);
         }
     }
 
