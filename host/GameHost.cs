@@ -24,9 +24,6 @@ public class GameHost
         GameHost host = new GameHost();
         host.StartOutput = Capture(() =>
         {
-            // A game started before in this process ends as Unity ends one: its scripts are disabled.
-            foreach (GameObject root in new List<GameObject>(EngineHost.RootObjects))
-                root.SetActive(false);
             EngineHost.Reset();
             Directory.CreateDirectory(dataFolder);
             EngineHost.DataPath = Path.GetFullPath(dataFolder);

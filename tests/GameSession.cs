@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -74,9 +73,6 @@ public sealed class GameSession : IDisposable
 
     public void Dispose()
     {
-        // The game's objects are switched off first, so their OnDisable lets go of the SDKs.
-        foreach (GameObject root in new List<GameObject>(EngineHost.RootObjects))
-            root.SetActive(false);
         EngineHost.Reset();
         if (Directory.Exists(DataFolder))
             Directory.Delete(DataFolder, true);

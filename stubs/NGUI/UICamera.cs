@@ -43,8 +43,6 @@ public class UICamera : MonoBehaviour
 
     void OnEnable()
     {
-        // Cameras of a game that ended without disabling them (the engine reset) are gone.
-        list.RemoveAll(c => c == null);
         list.Add(this);
     }
 

@@ -37,6 +37,15 @@ namespace UnityEngine
 
         internal static void Clear()
         {
+            // The game ends as Unity ends one: its enabled scripts are disabled first.
+            foreach (MonoBehaviour b in behaviours.ToArray())
+            {
+                if (b.onEnableCalled && !b.destroyed)
+                {
+                    b.onEnableCalled = false;
+                    Call(b, "OnDisable");
+                }
+            }
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
