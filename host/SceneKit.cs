@@ -29,24 +29,15 @@ public static class SceneKit
     public static List<Transform> Children(Transform t)
     {
         List<Transform> children = new List<Transform>();
-        foreach (Transform c in t.gameObject.GetComponentsInChildren<Transform>(true))
-        {
-            if (c.parent == t)
-                children.Add(c);
-        }
+        foreach (Transform c in t)
+            children.Add(c);
         return children;
     }
 
     // The scripts on the object itself.
     public static List<MonoBehaviour> Scripts(GameObject go)
     {
-        List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-        foreach (MonoBehaviour m in go.GetComponentsInChildren<MonoBehaviour>(true))
-        {
-            if (m.gameObject == go)
-                scripts.Add(m);
-        }
-        return scripts;
+        return new List<MonoBehaviour>(go.GetComponents<MonoBehaviour>());
     }
 
     // Every T on the active objects of the loaded scenes.

@@ -99,9 +99,7 @@ public static class Windows
         Reparent(win.StaffDescBig.transform, win.RootNodes[0].transform);
         Reparent(win.StaffDescSmall.transform, win.RootNodes[0].transform);
         Reparent(win.AdvisorDesc.transform, win.RootNodes[1].transform);
-        UIToggle[] tabs = Tabs(win, 1, "VIPToggle", "AdvisorToggle");
-        EventDelegate.Add(tabs[0].onChange, win.ShowVIPUpgrade);
-        EventDelegate.Add(tabs[1].onChange, win.ShowAdvisorUpgrade);
+        Tabs(win, 1, new[] { "VIPToggle", "AdvisorToggle" }, win.ShowVIPUpgrade, win.ShowAdvisorUpgrade);
         win.Grids[1].gameObject.SetActive(false);
         win.RootNodes[1].SetActive(false);
     }
@@ -115,10 +113,8 @@ public static class Windows
     {
         CellTemplate<IdolSkinElementWin>(win.skinPanel.Grid);
         CellTemplate<IdolPetElementWin>(win.petPanel.Grid);
-        UIToggle[] tabs = Tabs(win, 2, "InfoToggle", "SkinToggle", "PetToggle");
-        EventDelegate.Add(tabs[0].onChange, win.OnInfoToggleChanged);
-        EventDelegate.Add(tabs[1].onChange, win.OnSkinToggleChanged);
-        EventDelegate.Add(tabs[2].onChange, win.OnPetToggleChanged);
+        Tabs(win, 2, new[] { "InfoToggle", "SkinToggle", "PetToggle" },
+            win.OnInfoToggleChanged, win.OnSkinToggleChanged, win.OnPetToggleChanged);
         win.skinPanel.gameObject.SetActive(false);
         win.petPanel.gameObject.SetActive(false);
     }
@@ -127,9 +123,7 @@ public static class Windows
     {
         CellTemplate<SupportFanElementWin>(win.SpecialFanPanel.Grid);
         CellTemplate<SupportTruckElementWin>(win.FoodTruckPanel.Grid);
-        UIToggle[] tabs = Tabs(win, 3, "SpecialFanToggle", "FoodTruckToggle");
-        EventDelegate.Add(tabs[0].onChange, win.OnSpecialFanToggleChanged);
-        EventDelegate.Add(tabs[1].onChange, win.OnFoodTruckToggleChanged);
+        Tabs(win, 3, new[] { "SpecialFanToggle", "FoodTruckToggle" }, win.OnSpecialFanToggleChanged, win.OnFoodTruckToggleChanged);
         win.FoodTruckPanel.gameObject.SetActive(false);
     }
 
@@ -137,11 +131,8 @@ public static class Windows
     // two items a row.
     static void Shop(ShopWin win)
     {
-        UIToggle[] tabs = Tabs(win, 4, "CrystalToggle", "TimeToggle", "BoostToggle");
-        EventDelegate.Add(tabs[0].onChange, win.OnCrystalToggleChanged);
-        EventDelegate.Add(tabs[1].onChange, win.OnTimeToggleChanged);
-        EventDelegate.Add(tabs[2].onChange, win.OnBoostToggleChanged);
-        win.Toggles = tabs;
+        win.Toggles = Tabs(win, 4, new[] { "CrystalToggle", "TimeToggle", "BoostToggle" },
+            win.OnCrystalToggleChanged, win.OnTimeToggleChanged, win.OnBoostToggleChanged);
         win.TimeShop.gameObject.SetActive(false);
         win.BoostShop.gameObject.SetActive(false);
 
@@ -168,13 +159,14 @@ public static class Windows
 
     // The tab toggles of a window, one group, the first one on (its page is the one shown); tapping one
     // calls the window's handler for it.
-    static UIToggle[] Tabs(Component win, int group, params string[] names)
+    static UIToggle[] Tabs(Component win, int group, string[] names, params EventDelegate.Callback[] handlers)
     {
         UIToggle[] tabs = new UIToggle[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
             tabs[i] = Child<UIToggle>(win, names[i]);
             tabs[i].group = group;
+            EventDelegate.Add(tabs[i].onChange, handlers[i]);
         }
         tabs[0].Set(true, false);
         return tabs;
