@@ -18,8 +18,8 @@ public class GameHost
     public bool Finished { get; private set; }
 
     // Starts the game with its own data folder (save file and PlayerPrefs) and server-data folder
-    // (null: the SDK's default).
-    public static GameHost Start(string dataFolder, string serverDataFolder = null)
+    // (null: the SDK's default), loading the named scene (null: scene 0).
+    public static GameHost Start(string dataFolder, string serverDataFolder = null, string scene = null)
     {
         GameHost host = new GameHost();
         host.StartOutput = Capture(() =>
@@ -30,7 +30,10 @@ public class GameHost
             GOS_AppHelper.ServerDataPath = serverDataFolder == null ? null : Path.GetFullPath(serverDataFolder);
             Prefabs.Register();
             Scenes.Register();
-            SceneManager.LoadScene(0);
+            if (scene == null)
+                SceneManager.LoadScene(0);
+            else
+                SceneManager.LoadScene(scene);
             EngineHost.Tick();
         });
         return host;

@@ -221,7 +221,6 @@ public class Building : MonoBehaviour, IEconomyBuilding
 
         uiManager.OpenWindow(WinNames.TopHUD);
         uiManager.OpenWindow(WinNames.BotHUD);
-        uiManager.OpenWindow(WinNames.OfflineRewardWin);
 
         BizGradeInfoTable bizGradeTable = TableData.GetTable(TableDataID.BizGradeInfo) as BizGradeInfoTable;
         if (bizGradeTable != null)
@@ -229,6 +228,7 @@ public class Building : MonoBehaviour, IEconomyBuilding
             BizGradeInfo info = bizGradeTable.GetData(Stat.BizGrade) as BizGradeInfo;
             gameController.UpgradeBizGrade(info);
         }
+        uiManager.OpenWindow(WinNames.OfflineRewardWin);
 
         uiManager.GetController().SetIdolNameToPanel(Stat.Nickname);
 
@@ -757,9 +757,10 @@ public class Building : MonoBehaviour, IEconomyBuilding
             return;
         }
 
-        Stat.AddMoney(MoneyType.Money, floor.Gainer.Profit);
+        double profit = floor.Gainer.Profit * (Stat.TimeBoostAmountMulti > 0 ? Constants.TimeBoostRate : 1);
+        Stat.AddMoney(MoneyType.Money, profit);
         // Popularity comes from the same profit that was just added as money.
-        double p = gameController.CurrentBuilding.BalanceCalculator.GetAmountOfPOP(floor.Gainer.Profit);
+        double p = gameController.CurrentBuilding.BalanceCalculator.GetAmountOfPOP(profit);
         Stat.AddPOP(p);
     }
 

@@ -78,6 +78,7 @@ public class Constants
     // Game rules
     public const int AdvisorMaxLevel = 5;
     public const int DefaultIdolShapePrice = 0;
+    public const double TimeBoostRate = 2.0;
 
     // Seconds
     public const float PauseDelay = 300f;

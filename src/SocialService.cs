@@ -418,6 +418,7 @@ public class SocialService
 
     public static void LoginCompleteWithCompose(TwitterSession session)
     {
+        UnityEngine.Object.FindObjectOfType<DummyHUD>().ShareTwitter();
     }
 
     public static long InterAD { get; set; }

@@ -81,8 +81,7 @@ public class ZalnotroExample : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the offerwall and rewarded video handlers are detached here. The cross-promotion
-    /// handlers stay attached.
+    /// Detaches the offerwall, rewarded video and cross-promotion handlers that Start attached.
     /// </summary>
     private void OnDisable()
     {
@@ -98,6 +97,14 @@ public class ZalnotroExample : MonoBehaviour
         rewardedVideoAd.OnClosed -= OnRewardedVideoAdClosedCallback;
         rewardedVideoAd.OnRewarded -= OnRewardedCallback;
         rewardedVideoAd.OnFailedToShow -= OnRewardedVideoAdFailedToShowCallback;
+
+        // unregister callbacks for CrossPromotion events
+        crossPromotion.OnOpened -= OnCrossPromotionOpenedCallback;
+        crossPromotion.OnClosed -= OnCrossPromotionClosedCallback;
+        crossPromotion.OnFailedToShow -= OnCrossPromotionFailedToShowCallback;
+        crossPromotion.OnLeftApplication -= OnCrossPromotionLeftApplicationCallback;
+        crossPromotion.OnInitializationSucceeded -= OnCrossPromotionInitializationSucceededCallback;
+        crossPromotion.OnInitializationFailed -= OnCrossPromotionInitializationFailedCallback;
     }
 
     // This method returns the user id used in this example.

@@ -15,15 +15,15 @@ public sealed class GameSession : IDisposable
     public GameHost Host { get; private set; }
     public string Output { get; private set; }
 
-    public GameSession()
+    public GameSession(string scene = null)
     {
-        Start();
+        Start(scene);
     }
 
-    /// <summary>Starts (again) from scene 0 with the same data folder, as the player reopening the app.</summary>
-    public void Start()
+    /// <summary>Starts (again) from scene 0, or the named scene, with the same data folder, as the player reopening the app.</summary>
+    public void Start(string scene = null)
     {
-        Host = GameHost.Start(DataFolder);
+        Host = GameHost.Start(DataFolder, null, scene);
         Output = Host.StartOutput;
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
@@ -63,6 +64,7 @@ public class SaveContinueTests
             double money = saved.GetMoney(MoneyType.Money), revenue = saved.GetMoney(MoneyType.TotalRevenue);
             float remain = game.Building.GetFloor(2).Gainer.RemainTime;
             game.Run("pause");
+            AwayFor(game, 3600);
 
             game.Start();
             string shown = game.Run("wait 1", "show");
@@ -87,6 +89,14 @@ public class SaveContinueTests
             Assert.Equal(FloorState.Open, floor2.State);
             Assert.InRange(floor2.Gainer.RemainTime, remain - 1.5f, remain - 0.5f);
             Assert.DoesNotContain("music", shown);
+
+            // Guests come with upgrades: floor 1's level-2 guest, none on the closed floors.
+            Assert.Equal(new[] { "npc_2" }, game.Building.GetFloorRoot().Cast<UnityEngine.Transform>()
+                .Select(child => child.name).Where(name => name.StartsWith("npc_")));
+            // The offline reward counts the grade's boost: the DPS shown, times the hour away.
+            double dps = game.Building.GetDPS();
+            game.Run("tap UI Root/" + WinNames.OfflineRewardWin + " OnClickCloseButton");
+            Assert.InRange(game.Stat.GetMoney(MoneyType.Money) - money, dps * 3600, dps * 3610);
         }
     }
 

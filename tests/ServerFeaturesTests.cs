@@ -15,15 +15,15 @@ public class ServerFeaturesTests
             "tap UI Root/ManagementWin/infoPanel OnClickWeeklyRanking", "wait 1");
     }
 
-    // A new game whose server answers from a copy of the default server data with one config line changed.
-    static GameSession StartWithConfig(string line, string changed)
+    // A new game whose server answers from a copy of the default server data with one line of a file changed.
+    static GameSession StartWithConfig(string line, string changed, string fileName = "config.json")
     {
         GameSession s = new GameSession();
         string folder = Path.Combine(s.DataFolder, "server");
         Directory.CreateDirectory(folder);
         foreach (string file in Directory.GetFiles(GOS_AppHelper.ServerDataPath))
             File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
-        string config = Path.Combine(folder, "config.json");
+        string config = Path.Combine(folder, fileName);
         File.WriteAllText(config, File.ReadAllText(config).Replace(line, changed));
 
         GOS_AppHelper.ServerDataPath = folder;   // the config is asked for after the consent
@@ -156,8 +156,13 @@ public class ServerFeaturesTests
         using (GameSession s = new GameSession())
         {
             s.StartNewGame();
-            Assert.NotNull(s.Building.AdButtons[0].Renderer.sprite);
+            Assert.Equal(new Rect(0, 0, 512, 256), s.Building.AdButtons[0].Renderer.sprite.rect);
 
+            s.Run("tap MainApplication/GameMainNode/Building/AdButton");
+            Assert.Equal("https://gos.example/customad/link_0", EngineHost.OpenedURLs[EngineHost.OpenedURLs.Count - 1]);
+        }
+        using (GameSession s = StartWithConfig("ad_0.png", "missing.png", "customad.json"))
+        {
             s.Run("tap MainApplication/GameMainNode/Building/AdButton");
             Assert.Equal("https://gos.example/customad/link_0", EngineHost.OpenedURLs[EngineHost.OpenedURLs.Count - 1]);
         }
@@ -169,15 +174,9 @@ public class ServerFeaturesTests
         using (GameSession s = new GameSession())
         {
             s.StartNewGame();
-            bool loggedOut = Twitter.Session == null;
-            string first = s.Run("tap UI Root/DummyHUD ShareTwitter");
-            if (loggedOut)
-            {
-                Assert.Contains("[Twitter] LogIn", first);
-                Assert.DoesNotContain("[Twitter] Compose", first);
-                first = s.Run("tap UI Root/DummyHUD ShareTwitter");
-            }
-
+            Assert.Null(Twitter.Session);
+            string first = s.Run("tap UI Root/DummyHUD ShareTwitter", "wait 0.1");
+            Assert.Contains("[Twitter] LogIn", first);
             Assert.Contains("[Twitter] Compose", first);
             Assert.True(File.Exists(Path.Combine(s.DataFolder, "Screenshot.png")));
             Assert.EndsWith("[file://" + Application.persistentDataPath + "/Screenshot.png]", Twitter.Composed[Twitter.Composed.Count - 1]);

@@ -153,6 +153,16 @@ public class ShopTests
             TimeBoostWin win = s.Window<TimeBoostWin>(WinNames.TimeBoostWin);
             Assert.True(win.ActiveTextSprite.gameObject.activeSelf);
             Assert.Contains("03:59:5", win.RemainTimeLabel.text);
+
+            // A collect pays twice the floor's profit while the boost lasts, the plain profit once it has run out.
+            s.Run("back");
+            foreach (double rate in new[] { Constants.TimeBoostRate, 1 })
+            {
+                double money = Money(s), profit = s.Building.GetFloor(1).Gainer.Profit;
+                s.Run("wait 3", "tap UI Root/DummyBuildingWin/FloorUIType1(Clone)#0/OpenUIRoot/GainProfitBtn GainProfit");
+                Assert.Equal(money + profit * rate, Money(s));
+                s.Stat.TimeBoostAmountMulti = 0.5f;
+            }
         }
     }
 }

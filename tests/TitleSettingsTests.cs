@@ -1,5 +1,5 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class TitleSettingsTests
@@ -100,12 +100,11 @@ public class TitleSettingsTests
     [Fact]
     public void AdsExampleButtonsReachTheSdkAndSwitchScenes()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession("ZalnotroExampleScene01"))
         {
-            SceneManager.LoadScene("ZalnotroExampleScene01");
             string videos = game.Run("wait 0.1", "gui Video - Show", "gui Video - Load", "gui Video - IsLoaded", "gui Video - Show",
                 "gui Video - LoadAll", "gui getUnitStatus");
-            Assert.Contains("[Zalnotro] Initialize YOUR_MEDIA_ID", videos);
+            Assert.Contains("[Zalnotro] Initialize YOUR_MEDIA_ID", game.Output);
             Assert.Contains("RewardedVideoAd is not loaded", videos);
             Assert.Contains("ZalnotroExample.OnRewardedVideoAdLoadedCallback", videos);
             Assert.Contains("IsLoaded - returned isLoaded: True", videos);
@@ -113,15 +112,17 @@ public class TitleSettingsTests
             Assert.Contains("ZalnotroExample - RewardedVideoAd.Show", videos);
             Assert.Contains("result : UnitId: YOUR_REWARDED_VIDEO_AD_UNIT_ID, IsLoaded: True", videos);
 
-            // The example of the first scene lets go of the offerwall when the second replaces it.
-            Assert.Contains("[Zalnotro] Initialize", game.Run("gui Change Scene #2", "wait 0.1"));
+            // The example of the first scene lets go of its handlers when the second replaces it.
+            string second = game.Run("gui Change Scene #2", "wait 0.1");
+            Assert.Contains("[Zalnotro] Initialize", second);
+            Assert.Single(Regex.Matches(second, "OnCrossPromotionInitializationSucceededCallback"));
             Assert.Single(Object.FindObjectsOfType<ZalnotroExample>());
             string offerwall = game.Run("gui Offerwall - Show");
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(offerwall, "ZalnotroExample.OnOfferwallAdOpenedCallback"));
+            Assert.Single(Regex.Matches(offerwall, "ZalnotroExample.OnOfferwallAdOpenedCallback"));
             Assert.Contains("ZalnotroExample.OnOfferwallAdClosedCallback", offerwall);
             Assert.Contains("ZalnotroExample - OfferwallAd.Show", offerwall);
 
-            Assert.Contains("[Zalnotro] Initialize", game.Run("gui Change Scene #1", "wait 0.1"));
+            Assert.Single(Regex.Matches(game.Run("gui Change Scene #1", "wait 0.1"), "OnCrossPromotionInitializationSucceededCallback"));
         }
     }
 }

@@ -16,7 +16,6 @@ public partial class GOS_AppHelper : MonoBehaviour
     private const string CSMailAddress = "cs@example.com";
 
     private static GOS_AppHelper instance;
-    private static string serverDataPath;
 
     /// <summary>
     /// The SDK lives on its own hidden object that survives scene loads.
@@ -37,17 +36,18 @@ public partial class GOS_AppHelper : MonoBehaviour
 
     /// <summary>
     /// The folder that holds the server's answers: a URL is answered with the file named as the URL's
-    /// last path part. Default: GOS_SERVER_DATA, else stubs/GameOnStore/server of the repo.
+    /// last path part. Default: GOS_SERVER_DATA, else stubs/GameOnStore/server of the repo. The engine's
+    /// downloads (WWW) read the same folder.
     /// </summary>
     public static string ServerDataPath
     {
         get
         {
-            if (serverDataPath == null)
-                serverDataPath = DefaultServerDataPath();
-            return serverDataPath;
+            if (EngineHost.ServerDataPath == null)
+                EngineHost.ServerDataPath = DefaultServerDataPath();
+            return EngineHost.ServerDataPath;
         }
-        set { serverDataPath = value; }
+        set { EngineHost.ServerDataPath = value; }
     }
 
     public ServiceMode ServiceMode { get { return ServiceMode.Live; } }

@@ -22,8 +22,10 @@ namespace TwitterKit.Unity
 
         public static readonly List<string> Composed = new List<string>();
 
+        // No session is stored here, so each start begins logged out.
         public static void Init()
         {
+            Session = null;
             Debug.Log("[Twitter] Init");
         }
 

@@ -27,6 +27,9 @@ namespace UnityEngine
         // Folder that Resources.Load reads TextAssets from.
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        // Folder of the server's files: WWW answers an http(s) URL with the file named as its last path part.
+        public static string ServerDataPath { get; set; }
+
         // Index = order of registration; build runs when the scene is loaded, and its objects wake after it returns.
         public static void RegisterScene(string name, Action build)
         {

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not available here): WWW, a download by URL. There is no network
-// here: a file:// URL is read from the local file, any other URL ends with an error and no data.
+// here: a file:// URL is read from the local file, an http(s) URL from the file of the server-data
+// folder (EngineHost.ServerDataPath) named as its last path part; anything else ends with an error and no data.
 using System;
 using System.Collections;
 using System.IO;
@@ -26,7 +27,12 @@ namespace UnityEngine
             }
             else
             {
-                error = "Cannot resolve destination host";
+                string name = url.StartsWith("http", StringComparison.OrdinalIgnoreCase) ? Path.GetFileName(new Uri(url).AbsolutePath) : string.Empty;
+                string path = EngineHost.ServerDataPath == null ? string.Empty : Path.Combine(EngineHost.ServerDataPath, name);
+                if (name.Length > 0 && File.Exists(path))
+                    data = File.ReadAllBytes(path);
+                else
+                    error = "Cannot resolve destination host";
             }
         }
 
