@@ -84,18 +84,16 @@ public partial class GOS_AppHelper
     }
 
     /// <summary>
-    /// A texture of the PNG's size, named after its file; null when the server has no such image.
+    /// The image downloaded with the engine's WWW, named after its file; null when the server has no such image.
     /// </summary>
     private static Texture2D LoadImage(string url)
     {
         string file = ServerFile(url);
-        if (file == null || !File.Exists(file))
+        WWW www = new WWW(url);
+        if (www.error != null)
             return null;
 
-        byte[] png = File.ReadAllBytes(file);
-        int width = (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19];
-        int height = (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23];
-        Texture2D texture = new Texture2D(width, height);
+        Texture2D texture = www.texture;
         texture.name = Path.GetFileName(file);
         return texture;
     }

@@ -157,16 +157,10 @@ public partial class GOS_AppHelper : MonoBehaviour
         action();
     }
 
+    // ServerDataPath is read first so that the default folder is set before the engine looks in it.
     private static string ServerFile(string url)
     {
-        string name = url;
-        int query = name.IndexOf('?');
-        if (query >= 0)
-            name = name.Substring(0, query);
-        name = name.Substring(name.LastIndexOf('/') + 1);
-        if (ServerDataPath == null || name.Length == 0)
-            return null;
-        return Path.Combine(ServerDataPath, name);
+        return ServerDataPath == null ? null : EngineHost.ServerFile(url);
     }
 
     private static string ReadServerData(string url)

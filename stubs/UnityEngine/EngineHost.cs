@@ -30,6 +30,20 @@ namespace UnityEngine
         // Folder of the server's files: WWW answers an http(s) URL with the file named as its last path part.
         public static string ServerDataPath { get; set; }
 
+        // The file of ServerDataPath that answers the URL: the one named as the URL's last path part, query
+        // left out (null: no folder or no name).
+        public static string ServerFile(string url)
+        {
+            string name = url;
+            int query = name.IndexOf('?');
+            if (query >= 0)
+                name = name.Substring(0, query);
+            name = name.Substring(name.LastIndexOf('/') + 1);
+            if (ServerDataPath == null || name.Length == 0)
+                return null;
+            return Path.Combine(ServerDataPath, name);
+        }
+
         // Index = order of registration; build runs when the scene is loaded, and its objects wake after it returns.
         public static void RegisterScene(string name, Action build)
         {

@@ -27,9 +27,8 @@ namespace UnityEngine
             }
             else
             {
-                string name = url.StartsWith("http", StringComparison.OrdinalIgnoreCase) ? Path.GetFileName(new Uri(url).AbsolutePath) : string.Empty;
-                string path = EngineHost.ServerDataPath == null ? string.Empty : Path.Combine(EngineHost.ServerDataPath, name);
-                if (name.Length > 0 && File.Exists(path))
+                string path = url.StartsWith("http", StringComparison.OrdinalIgnoreCase) ? EngineHost.ServerFile(url) : null;
+                if (path != null && File.Exists(path))
                     data = File.ReadAllBytes(path);
                 else
                     error = "Cannot resolve destination host";
