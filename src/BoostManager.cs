@@ -134,8 +134,13 @@ public class BoostManager
             return;
         }
 
-        // A floor with no stored boosts is left as it is; values set by earlier refreshes are not
-        // reset here.
+        // The floor starts again from its base stats, so a removed boost leaves nothing behind.
+        if (floor.Gainer != null)
+        {
+            floor.Gainer.SetInfo(floor.GetOriginalStat().CoolTime, floor.GetOriginalStat().Profit);
+        }
+        floor.SetOpenCost(floor.GetOriginalStat().Cost);
+
         if (totalBoosts.ContainsKey(floor.MyFloor) && totalBoosts[floor.MyFloor].Count > 0)
         {
             var floorBoost = totalBoosts[floor.MyFloor].GetEnumerator();

@@ -800,7 +800,7 @@ public class Building : MonoBehaviour, IEconomyBuilding
 
         for (int i = 0; i < cacheFloors.Count; i++)
         {
-            profit += GetDPS(i);
+            profit += GetDPS(cacheFloors[i].MyFloor);
         }
 
         return profit;

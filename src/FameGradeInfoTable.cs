@@ -104,6 +104,7 @@ public class FameGradeInfoTable : IInfoTable
     public void Clear()
     {
         if (Datas != null) Datas.Clear();
+        if (SortedDatas != null) SortedDatas.Clear();
     }
 
     public void DebugPrint()

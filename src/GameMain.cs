@@ -341,6 +341,11 @@ public class GameMain : MonoBehaviour
 			    CurrentBuilding.AddBoost(BoostOwner.VIP, gradeInfo.ID, gradeInfo.Level, floor);
 				return true;
 			}
+			else if (freeCost == false)
+			{
+				// The VIP could not be made: the price is given back.
+				CurrentBuilding.Stat.AddMoney(MoneyType.Money, gradeInfo.Cost);
+			}
 		}
 
 		return false;

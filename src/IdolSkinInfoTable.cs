@@ -27,8 +27,7 @@ public class IdolShapeInfoTable : IInfoTable
 {
 	Dictionary<int , IdolShapeInfo> Datas;
     /// <summary>
-    /// These indexes are built only by Load and are not emptied by Clear, so a second Load adds to
-    /// what is already here.
+    /// These indexes are built by Load and emptied by Clear.
     /// </summary>
     Dictionary<int, List<IdolShapeInfo>> SortedData = new Dictionary<int, List<IdolShapeInfo>>();
     Dictionary<int, IdolShapeInfo> DefaultShape = new Dictionary<int, IdolShapeInfo>();
@@ -128,6 +127,8 @@ public class IdolShapeInfoTable : IInfoTable
 	{
 		if(null != Datas)
 			Datas.Clear ();
+		SortedData.Clear ();
+		DefaultShape.Clear ();
 	}
 	public void DebugPrint()
 	{

@@ -169,8 +169,13 @@ public class LogInState : State<MainApplication>
 
                 yield return www;
 
-                // Assumes the download succeeded. An error still produces a texture and a sprite
-                // that then gets stored.
+                // A failed download stores nothing, so the position can be tried again later.
+                if (!string.IsNullOrEmpty(www.error))
+                {
+                    Debug.Log("error to download :" + www.url);
+                    www.Dispose();
+                    continue;
+                }
                 Sprite img = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
                 if (img != null)
                 {

@@ -76,6 +76,8 @@ public class MainApplication : MonoBehaviour
             {
                 SceneManager.LoadScene(0);
             }
+            // Back in focus: the next absence is timed from its own pause.
+            pauseTimer = float.MaxValue;
         }
     }
 }

@@ -96,7 +96,8 @@ public class NPCManager
         
         IdolCharacters idol = null;
         Debug.LogFormat("Idol load try  {0}, {1} error", groupInfo.ID, Constants.PrefixIdol + skinInfo.ResName);
-        GameObject go = UnityEngine.Object.Instantiate(Resources.Load(Constants.PrefixIdol + skinInfo.ResName) as GameObject);
+        GameObject prefab = Resources.Load(Constants.PrefixIdol + skinInfo.ResName) as GameObject;
+        GameObject go = prefab != null ? UnityEngine.Object.Instantiate(prefab) : null;
         if (go == null)
         {
             Debug.LogWarningFormat("addIdolerr  {0}, {1} error", groupInfo.ID, Constants.PrefixIdol + skinInfo.ResName);

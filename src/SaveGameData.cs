@@ -49,9 +49,7 @@ public class SaveData
 
     public SaveData() { }
     /// <summary>
-    /// Vips and FloorsRemainTime are not cleared here, so Save relies on overwriting their keys; a
-    /// key that is no longer present keeps its old value. LastLoginTicks and LoginCount are also
-    /// kept.
+    /// LastLoginTicks and LoginCount are kept.
     /// </summary>
     public void Clear()
     {
@@ -59,6 +57,8 @@ public class SaveData
         this.POP = 0;
         this.Advisors.Clear();
         this.Floors.Clear();
+        this.Vips.Clear();
+        this.FloorsRemainTime.Clear();
         this.BuyBoostShopInfoID.Clear();
         this.NowBuilding = 1;
         this.BizGrade = 1;
@@ -288,8 +288,8 @@ public static class SaveGameData
 
 
     /// <summary>
-    /// Returns true whenever the file exists, even if reading it failed with an IOException. In
-    /// that case data keeps its earlier contents.
+    /// Returns true when the file exists and was read. If reading it failed with an IOException,
+    /// false is returned and data keeps its earlier contents.
     /// </summary>
     public static bool Load()
     {
@@ -307,6 +307,7 @@ public static class SaveGameData
             catch (IOException e)
             {
                 UnityEngine.Debug.LogWarningFormat("{0}: {1}", e.Message, e.StackTrace);
+                return false;
             }
             finally
             {
@@ -315,7 +316,7 @@ public static class SaveGameData
             UnityEngine.Debug.Log("load finish--");
 
             // Collections missing from older or partial files are replaced with empty ones so
-            // callers can use them without null checks. BuyRewardNPCID is not covered here.
+            // callers can use them without null checks.
             if (data.Advisors == null)
             {
                 data.Advisors = new Dictionary<int, int>();
@@ -339,6 +340,10 @@ public static class SaveGameData
             if (data.BuyBoostShopInfoID == null)
             {
                 data.BuyBoostShopInfoID = new List<int>();
+            }
+            if (data.BuyRewardNPCID == null)
+            {
+                data.BuyRewardNPCID = new List<int>();
             }
             return true;
         }

@@ -168,8 +168,7 @@ public class SocialService
     }
 
     /// <summary>
-    /// If the local user is already authenticated, neither callback runs. A caller waiting on one
-    /// of them never continues.
+    /// If the local user is already authenticated, onSuccess runs at once.
     /// </summary>
     public static void Authenticate(Action onSuccess, Action onFail)
     {
@@ -196,6 +195,10 @@ public class SocialService
                         onFail();
                 }
             });
+        }
+        else if (onSuccess != null)
+        {
+            onSuccess();
         }
     }
 
@@ -260,20 +263,24 @@ public class SocialService
             return;
         }
 
-        // With no manager set, onComplete is never invoked, unlike the other early exits.
         if (zalnotroMgr == null)
-            return;
+        {
+            if (onComplete != null)
+                onComplete(false);
 
-        // The callback is re-set on every call. Only a true result is forwarded and logged, so a
-        // skipped or failed video never calls onComplete.
+            return;
+        }
+
+        // The callback is re-set on every call. Every result is forwarded; only a true one is
+        // logged.
         zalnotroMgr.SetRewardVideoCallback((result) =>
         {
             if (result)
             {
                 LogAnalytics(analyticsCompleteLog);
-                if (onComplete != null)
-                    onComplete(result);
             }
+            if (onComplete != null)
+                onComplete(result);
         });
         zalnotroMgr.RewardedVideoAd_Show(adType);
         // The show event is logged right after the request, before the video reports a result.

@@ -34,7 +34,7 @@ public class StoreLevelInfoTable : IInfoTable
 
         if (dataTemp == null){
 			Debug.LogErrorFormat ("error to load {0}",fileName );
-            return Datas != null;
+            return false;
         }
         foreach(var data in dataTemp)
         {

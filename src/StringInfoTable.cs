@@ -86,7 +86,7 @@ public class StringInfoTable : IInfoTable
 	{
 		if(null != Datas){
 			foreach(KeyValuePair<int,StringInfo> pair in Datas){
-				Debug.LogFormat ("FloorInfo {0}: {1}, {2}, {3}", pair.Key, pair.Value.KO, pair.Value.EN, pair.Value.CH, pair.Value.JP);
+				Debug.LogFormat ("FloorInfo {0}: {1}, {2}, {3}, {4}", pair.Key, pair.Value.KO, pair.Value.EN, pair.Value.CH, pair.Value.JP);
 			}
 		}		
 	}

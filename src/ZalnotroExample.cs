@@ -81,9 +81,10 @@ public class ZalnotroExample : MonoBehaviour
     }
 
     /// <summary>
-    /// Detaches the offerwall, rewarded video and cross-promotion handlers that Start attached.
+    /// Detaches the offerwall, rewarded video and cross-promotion handlers that Start attached, when
+    /// this object goes; while it is only disabled they stay, as Start runs once.
     /// </summary>
-    private void OnDisable()
+    private void OnDestroy()
     {
         // unregister callbacks for OfferwallAd events
         offerwallAd.OnOpened -= OnOfferwallAdOpenedCallback;

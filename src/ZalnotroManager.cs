@@ -426,10 +426,10 @@ public class ZalnotroManager
         HandleError(args.Error);
 
 
-        // On a failed show the callback is dropped without being invoked with false, so callers
-        // get no failure signal.
+        // On a failed show the callback is told false, then dropped.
         if (rewardVideoADComplete != null)
         {
+            rewardVideoADComplete.Invoke(false);
             ClearVideoADCallback();
         }
 

@@ -21,5 +21,13 @@ public class DataTests
         Assert.Equal(28, loaded);
         Assert.NotEmpty(((ProjectSetting)data.GetTable(TableDataID.ProjectSetting)).Setting.ReviewURL);
         Assert.NotEqual(string.Empty, data.GetStrInfoText(StableKey.AppTitle, LanguageType.Jpn));
+
+        // Cleared and loaded again, the skin table holds each group's skins once.
+        var skins = (IdolShapeInfoTable)data.GetTable(TableDataID.IdolShapeInfo);
+        int count = skins.GetShape(1).Count;
+        skins.Clear();
+        Assert.Empty(skins.GetShape(1));
+        Assert.True(skins.Load("Tables/IdolShapeInfoTable"));
+        Assert.Equal(count, skins.GetShape(1).Count);
     }
 }

@@ -89,6 +89,11 @@ public class ManagementTests
             Assert.Equal(2, game.Stat.NowIdolSkinID);
             Assert.True(GameHost.Find(Skin + "/Selected").activeSelf);
             Assert.Contains("world MainApplication/GameMainNode/Building/IdolRoom/idol_1_2 (IdolCharacters)", game.Run("show"));
+
+            // A skin whose prefab is missing is not equipped, and nothing throws.
+            UnityEngine.Object.DestroyImmediate(UnityEngine.Resources.Load(Constants.PrefixIdol + ((IdolShapeInfo)game.Building.TableData.GetData(TableDataID.IdolShapeInfo, 1)).ResName));
+            Assert.DoesNotContain("Exception", game.Run("tap UI Root/ManagementWin/skinPanel/Grid/IdolSkinElementWin_0/SelectButton OnClickSelectButton"));
+            Assert.Equal(2, game.Stat.NowIdolSkinID);
         }
     }
 

@@ -101,6 +101,26 @@ public class SaveContinueTests
     }
 
     [Fact]
+    public void ASaveWithoutItsRewardNpcListIsContinuedAndSavedAgain()
+    {
+        using (var game = new GameSession())
+        {
+            game.StartNewGame();
+            game.Run("pause");
+            SaveGameData.data.BuyRewardNPCID = null;
+            using (FileStream file = File.Create(SaveFile(game)))
+                new BinaryFormatter().Serialize(file, SaveGameData.data);
+
+            game.Start();
+            game.Run("wait 1");
+            game.Stat.POP = 5;
+            Assert.DoesNotContain("Exception", game.Run("pause"));
+            Assert.True(SaveGameData.Load());
+            Assert.Equal(5, SaveGameData.data.POP);
+        }
+    }
+
+    [Fact]
     public void OfflineRewardPaysDpsTimesTimeAwayOnCloseAndTwiceThatAfterTheVideo()
     {
         using (var game = new GameSession())
@@ -132,6 +152,9 @@ public class SaveContinueTests
             game.StartNewGame();
             MainApplication app = game.App;
             game.Run("pause", "wait 10", "resume", "wait 3");
+            Assert.Same(app, game.App);
+            // Focus comes back long after that short pause, with no pause between: the game goes on.
+            game.Run("wait " + (Constants.PauseDelay + 1), "resume", "wait 0.1");
             Assert.Same(app, game.App);
 
             game.Run("pause", "wait " + (Constants.PauseDelay + 1), "resume", "wait 0.1");

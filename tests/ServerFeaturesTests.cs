@@ -161,10 +161,11 @@ public class ServerFeaturesTests
             s.Run("tap MainApplication/GameMainNode/Building/AdButton");
             Assert.Equal("https://gos.example/customad/link_0", EngineHost.OpenedURLs[EngineHost.OpenedURLs.Count - 1]);
         }
+        // An image that can't be downloaded places no ad: the button keeps its own link.
         using (GameSession s = StartWithConfig("ad_0.png", "missing.png", "customad.json"))
         {
             s.Run("tap MainApplication/GameMainNode/Building/AdButton");
-            Assert.Equal("https://gos.example/customad/link_0", EngineHost.OpenedURLs[EngineHost.OpenedURLs.Count - 1]);
+            Assert.Equal("http://www.sponsorlink.example/", EngineHost.OpenedURLs[EngineHost.OpenedURLs.Count - 1]);
         }
     }
 

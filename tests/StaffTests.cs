@@ -64,11 +64,16 @@ public class StaffTests
             game.Run("tap " + Vip + "0/LevelUpButton Upgrade");
             Assert.Equal(2, game.Stat.GetNowLevel(BoostOwner.VIP, 1));
             Assert.Equal(30, game.Building.GetFloor(1).Gainer.Profit);
+
+            // Once that boost is gone, the floor is back at its base profit.
+            game.Building.Boosts.RemoveBoost(BoostOwner.VIP, 1, game.Building.TableData.GetData(TableDataID.BoostInfo, 2) as BoostInfo);
+            game.Building.Boosts.RefreshBoost(game.Building.GetFloor(1));
+            Assert.Equal(20, game.Building.GetFloor(1).Gainer.Profit);
         }
     }
 
     [Fact]
-    public void VipRowIsRefusedWithoutTheMoney()
+    public void VipRowIsRefusedWithoutTheMoneyAndCostsNothingWhenNoVipIsMade()
     {
         using (var game = NewGameWithStaff(29, 0))
         {
@@ -76,6 +81,13 @@ public class StaffTests
             Row<StaffManagerElementWin>(Vip + "0").Upgrade();
             Assert.False(game.Building.NPCsManager.IsInVIP(1));
             Assert.Equal(29, game.Stat.GetMoney(MoneyType.Money));
+
+            // The money is there but the VIP's prefab is not: the price comes back.
+            game.Stat.SetMoney(MoneyType.Money, 1000);
+            Object.DestroyImmediate(Resources.Load(Constants.PrefixVIP + ((VipInfo)game.Building.TableData.FindVIPbyFloor(1)).ResName));
+            Row<StaffManagerElementWin>(Vip + "0").Upgrade();
+            Assert.False(game.Building.NPCsManager.IsInVIP(1));
+            Assert.Equal(1000, game.Stat.GetMoney(MoneyType.Money));
         }
     }
 
