@@ -101,7 +101,7 @@ public class DummyFloorWin : UIElement
     }
 
     /// <summary>
-    /// Used for both Close and Max states. Hides the open UI and shows the opening cost.
+    /// Used for the Closed state. Hides the open UI and shows the opening cost.
     /// </summary>
     protected void refreshCloseState(Floor floor, FloorInfoTable floorInfoTable, FloorGradeInfoTable gradeInfoTable)
     {
@@ -331,8 +331,8 @@ public class DummyFloorWin : UIElement
 
         this.Upgrade.gameObject.SetActive(true);
 
-        // Max is drawn with the closed layout, not the open one.
-        if (floor.State == FloorState.Closed || floor.State == FloorState.Max)
+        // Max is drawn with the open layout, whose upgrade cost then shows "Max".
+        if (floor.State == FloorState.Closed)
         {
             refreshCloseState(floor, floorTable, gradeTable);
         }

@@ -40,8 +40,8 @@ public class DummyHUD : UIElement
         {
             var POS = TopMid.localPosition;
 
-            // Moves the top anchor down by half the safe-area inset to clear notches.
-            POS.y -= Screen.safeArea.yMin * 0.5f;
+            // Moves the top anchor down by half the top safe-area inset to clear notches.
+            POS.y -= (Screen.height - Screen.safeArea.y - Screen.safeArea.height) * 0.5f;
             TopMid.localPosition = POS;
         }
     }

@@ -52,24 +52,24 @@ public class InputNicknameWin : UIElement
     public void OnFreeSubmit()
     {
         if (MyInput != null && MyInput.label != null 
-            && !string.IsNullOrEmpty(MyInput.label.text))
+            && !string.IsNullOrEmpty(MyInput.value))
         {
             // Tabs and line breaks are stripped before the length check, so they do not count
             // toward 2 to 10 characters.
-            MyInput.label.text = Regex.Replace(MyInput.label.text, @"\t|\n|\r", string.Empty);
+            MyInput.value = Regex.Replace(MyInput.value, @"\t|\n|\r", string.Empty);
 
-            int length = MyInput.label.text.Length;
+            int length = MyInput.value.Length;
 
             // Names shorter than 2 or longer than 10 characters are silently ignored and the
             // window stays open.
             if (length < 2 || length > 10)
                 return;
 
-            Debug.LogFormat("iput new name {0} {1}", MyInput.label.text, MyInput.label.text.Length);
+            Debug.LogFormat("iput new name {0} {1}", MyInput.value, MyInput.value.Length);
             
             if (controller != null)
             {
-                controller.GetStat().Nickname = MyInput.label.text;
+                controller.GetStat().Nickname = MyInput.value;
                 // Nickname is stored before the new game starts, then the panel greeting is
                 // updated with it.
                 controller.StartNewGame();
@@ -85,11 +85,11 @@ public class InputNicknameWin : UIElement
     public void OnChargeSubmit()
     {
         if (MyInput != null && MyInput.label != null 
-            && !string.IsNullOrEmpty(MyInput.label.text))
+            && !string.IsNullOrEmpty(MyInput.value))
         {
-            MyInput.label.text = Regex.Replace(MyInput.label.text, @"\t|\n|\r", string.Empty);
+            MyInput.value = Regex.Replace(MyInput.value, @"\t|\n|\r", string.Empty);
 
-            int length = MyInput.label.text.Length;
+            int length = MyInput.value.Length;
 
             if (length < 2 || length > 10)
                 return;
@@ -111,7 +111,7 @@ public class InputNicknameWin : UIElement
                 stat.AddMoney(MoneyType.Diamond, -cost);
 
                 // change name
-                stat.Nickname = MyInput.label.text;
+                stat.Nickname = MyInput.value;
 
                 SocialService.LogAnalytics("Purchase_ChangeNickname");
 

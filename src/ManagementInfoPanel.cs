@@ -159,7 +159,7 @@ public class ManagementInfoPanel : UIElement
             else if (bizGradeInfo_3 != null)
             {
                 // 다음 등급 ~ 다다음 등급
-                this.bizGaugeSprite.fillAmount = 0.5f + (float)((stat.TotalRevenue - bizGradeInfo_2.RequiredTotalRevenue) / (bizGradeInfo_3.RequiredTotalRevenue - bizGradeInfo_2.RequiredTotalRevenue));
+                this.bizGaugeSprite.fillAmount = 0.5f + (float)((stat.TotalRevenue - bizGradeInfo_2.RequiredTotalRevenue) / (bizGradeInfo_3.RequiredTotalRevenue - bizGradeInfo_2.RequiredTotalRevenue)) * 0.5f;
             }
         }
 

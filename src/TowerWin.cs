@@ -41,7 +41,7 @@ public class TowerWin : UIElement
                 elementWins.Add(currentWin);
 
                 pos.x = Constants.VipElementWinInitX;
-                pos.y = i * -1f * Constants.VipElementWinHeight;
+                pos.y = (i / buttonPerLine) * -1f * Constants.VipElementWinHeight;
                 pos.z = 0;
 
                 panel.transform.parent = RootGrid;

@@ -49,6 +49,11 @@ public class ManagementTests
             Assert.False(game.IsOpen(WinNames.NicknameWin));
             Assert.Equal("Renamed", Label(Info + "/nickNameLabel"));
             Assert.Contains("idolNamePanel/Name: Renamed", game.Run("show"));
+
+            // Halfway from grade 2 (500) to grade 3 (5,000): the second half of the gauge is half full.
+            game.Stat.AddMoney(MoneyType.Money, 2450);
+            game.Run("tap UI Root/ManagementWin/InfoToggle OnInfoToggleChanged");
+            Assert.Equal(0.75f, GameHost.Find(Info + "/bizGaugeSprite").GetComponent<UISprite>().fillAmount, 3);
         }
     }
 

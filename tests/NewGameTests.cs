@@ -29,6 +29,11 @@ public class NewGameTests
             game.Run("tap UI Root/GDPRWin OnClickConfirm", "wait 2");
             game.Run("tap UI Root/IdolSelectWin/Grid/IdolSelectElementWin_0 Click", "tap UI Root/IdolSelectWin Select");
 
+            // Nothing typed: the field's label shows its hint, which is not a name.
+            GameHost.Find("UI Root/InputNicknameWin/MyInput").GetComponent<UIInput>().label.text = "Idol name";
+            game.Run("tap UI Root/InputNicknameWin OnFreeSubmit");
+            Assert.True(game.IsOpen(WinNames.NicknameWin));
+
             game.Run("type UI Root/InputNicknameWin/MyInput T", "tap UI Root/InputNicknameWin OnFreeSubmit");
             Assert.True(game.IsOpen(WinNames.NicknameWin));
             Assert.Equal(FloorState.Closed, game.Building.GetFloor(1).State);
