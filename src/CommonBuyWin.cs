@@ -93,6 +93,7 @@ public class CommonBuyWin : UIElement, ICommonWindow
     {
         if (type == PaymentType.CASH)
         {
+            MoneyIconSprite.gameObject.SetActive(true);
             MoneyIconSprite.spriteName = "icon_money_small";
             var curCurrency = CurrencyConverter.GetCurrencyIntoString(price);
             var digit = CurrencyConverter.GetCurrentDigit(curCurrency);
@@ -101,13 +102,13 @@ public class CommonBuyWin : UIElement, ICommonWindow
         }
         else if (type == PaymentType.CRYSTAL)
         {
+            MoneyIconSprite.gameObject.SetActive(true);
             MoneyIconSprite.spriteName = "icon_crystal_small";
             ConfirmLabel.text = price.ToString("N0");
         }
         else
         {
-            // The icon is hidden here but never reactivated by the other branches, so a later CASH
-            // or CRYSTAL call keeps it hidden.
+            // The icon is hidden here; the CASH and CRYSTAL branches show it again.
             MoneyIconSprite.gameObject.SetActive(false);
         }
         

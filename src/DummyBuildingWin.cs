@@ -31,10 +31,11 @@ public class DummyBuildingWin : UIElement
 
     public override void Init(UIManager myOwner)
     {
-        // Only logged; a null controller still throws a few lines below on GetTotalFloorCount.
+        // Without a controller no floor can be looked up, so nothing is built.
         if (controller == null)
         {
             Debug.Log("controller is null : DummyBuildingWin");
+            return;
         }
         base.Init(myOwner);
         ClearChildWin();

@@ -234,7 +234,7 @@ public class ShopBoostPanel : UIElement
             if (buyBoostID[i] <= 0) { continue; }
 
             ShopInfo info = shopTable.GetData(buyBoostID[i]) as ShopInfo;
-            if (info == null) { return; }
+            if (info == null) { continue; }
 
             if (info.ItemValue <= 0) { continue; }
 

@@ -21,6 +21,10 @@ public class TimeBoostWin : UIElement
         {
             controller.GetGameMain().GetZalnotroMgr().RewardedVideoAd_Load(ADKey.Offline);
         }
+        else
+        {
+            return;
+        }
 
         if ( controller.GetStat().TimeBoostAmountMulti <= 0 )
         {
@@ -63,7 +67,7 @@ public class TimeBoostWin : UIElement
         }
 
         System.TimeSpan time = System.TimeSpan.FromSeconds(controller.GetStat().TimeBoostAmountMulti);
-        string timeDisplay = string.Format("{0:00}:{1:00}:{2:00}", time.Hours, time.Minutes, time.Seconds);
+        string timeDisplay = string.Format("{0:00}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);
         RemainTimeLabel.text = string.Format(controller.GetStringInfoText(11), timeDisplay);
     }
 

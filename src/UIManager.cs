@@ -391,12 +391,13 @@ public class UIManager : UIElement {
             return null;
         }
 
+        bool wasShown = upgradeUI.IsShow();
         if (CurrentMainWindow != null)
         {
             CurrentMainWindow.Hide();
         }
 
-        if (upgradeUI.IsShow())
+        if (wasShown)
         {
             if (tweener != null)
             {
@@ -502,7 +503,7 @@ public class UIManager : UIElement {
 			if (windowsE.Current.Value != this && windowsE.Current.Value != null) {
 				windowsE.Current.Value.ChangeLanauge(type);
             } else {
-				Debug.Log (windowsE.Current.Value.name);
+				Debug.Log (windowsE.Current.Key);
 			}
         }
 

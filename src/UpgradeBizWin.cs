@@ -62,7 +62,10 @@ public class UpgradeBizWin : UIElement
 
         SetupBizTrophy(bizGradeInfoTable, boostInfoTable, NextGrade, stat);
 
-        SetupBizCard(bizGradeInfoTable, boostInfoTable, NextGrade, stat);
+        if (!SetupBizCard(bizGradeInfoTable, boostInfoTable, NextGrade, stat))
+        {
+            return;
+        }
       
         base.Show();
 
@@ -131,7 +134,7 @@ public class UpgradeBizWin : UIElement
     /// Hides the window if either grade or its permanent boost is missing, so the shown rates
     /// always come from both table entries.
     /// </summary>
-    private void SetupBizCard(BizGradeInfoTable bizGradeTable, BoostInfoTable boostTable, int nextGrade, GameStat stat)
+    private bool SetupBizCard(BizGradeInfoTable bizGradeTable, BoostInfoTable boostTable, int nextGrade, GameStat stat)
     {
         //Normal Biz
         BizGradeInfo ninfo = bizGradeTable.GetData(stat.BizGrade) as BizGradeInfo;
@@ -139,7 +142,7 @@ public class UpgradeBizWin : UIElement
         if (ninfo == null || ninfobo == null)
         {
             Hide();
-            return;
+            return false;
         }
 
         CurrentBizTrophy.spriteName = ninfo.GradeIconName;
@@ -153,12 +156,13 @@ public class UpgradeBizWin : UIElement
         if (info == null || infobo == null)
         {
             Hide();
-            return;
+            return false;
         }        
         
         NextBizTrophy.spriteName = info.GradeIconName;
         NextBizGradeLabel.text = info.Level.ToString();
         NextBoostSpeedLabel.text = string.Format(ProfitSpeed, 0.01f * infobo.Rate);
+        return true;
     }    
 
     public override void Refresh()

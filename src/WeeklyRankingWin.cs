@@ -42,6 +42,9 @@ public class WeeklyRankingWin : UIElement
         if (lastOpenTime + Constants.WeeklyRankingDelay > Time.realtimeSinceStartup)
         {
             controller.HideLoading();
+            // Hide stopped the per-second timer; under a day left it starts again.
+            if (TimeSpan.FromTicks(EndTimeTicks - DateTime.UtcNow.Ticks).Days <= 0)
+                InvokeRepeating("UpdateRemainTime", 0.0f, 1.0f);
             base.Show();
             return;
         }
@@ -55,9 +58,6 @@ public class WeeklyRankingWin : UIElement
                 controller.HideLoading();
                 return;
             }
-
-            // The delay counts from a successful send, so a failed send allows an immediate retry.
-            lastOpenTime = Time.realtimeSinceStartup;
 
             // Recv Rank
             GOS_AppHelper.Instance.Rank_GetWeeklyRanking(100, controller.GetStat().Nickname, (result, dic) =>
@@ -82,7 +82,9 @@ public class WeeklyRankingWin : UIElement
                     return;
 
                 // The window opens only after a reply holding a non-empty data map; every failure
-                // path just hides the loading indicator.
+                // path just hides the loading indicator. The delay counts from this successful load,
+                // so a failed send or fetch allows an immediate retry.
+                lastOpenTime = Time.realtimeSinceStartup;
                 SetupMyRanking(root);
 
                 SetupRemainTime(root);
