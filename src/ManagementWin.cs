@@ -110,18 +110,15 @@ public class ManagementWin : UIElement
   private void SetupFixedLabel()
   {
     this.Title.text = UIElement.controller.GetStringInfoText(33);
-    string str1 = UIElement.controller.GetStringInfoText(196);
-    this.InfoDeactive.text = str1;
-    string str2 = str1;
-    this.InfoActive.text = str2;
-    string str3 = UIElement.controller.GetStringInfoText(197);
-    this.SkinDeactive.text = str3;
-    string str4 = str3;
-    this.SkinActive.text = str4;
-    string str5 = UIElement.controller.GetStringInfoText(198);
-    this.PetDeactive.text = str5;
-    string str6 = str5;
-    this.PetActive.text = str6;
+    string infoText = UIElement.controller.GetStringInfoText(196);
+    this.InfoDeactive.text = infoText;
+    this.InfoActive.text = infoText;
+    string skinText = UIElement.controller.GetStringInfoText(197);
+    this.SkinDeactive.text = skinText;
+    this.SkinActive.text = skinText;
+    string petText = UIElement.controller.GetStringInfoText(198);
+    this.PetDeactive.text = petText;
+    this.PetActive.text = petText;
   }
 
   public enum ManagementToggleType

@@ -253,8 +253,6 @@ public class StaffAdvisorElementWin : UIElement
             return;
         }
 
-        string empty = controller.GetStringInfoText(0);
-
         // Level 0 has no current-level row, so the level-1 row supplies the text, formatted with 1
         // as in SetData.
         if(nowLevel == 0)
