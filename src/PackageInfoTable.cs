@@ -71,7 +71,7 @@ public class PackageInfoTable : IInfoTable
 			return null;
 
 		// Same lookup as GetPackageInfo, but typed as baseInfo for the shared table interface.
-		return Datas.ContainsKey (key) ? Datas[key] as baseInfo : null;
+		return Datas.ContainsKey (key) ? Datas[key] : null;
 	}
 
 	public PackageInfo GetPackageInfo(int key)

@@ -63,7 +63,7 @@ public class RankingRewardInfoTable : IInfoTable
 		if(null == Datas)
 			return null;
 
-		return Datas.ContainsKey (key) ? Datas[key] as baseInfo : null;
+		return Datas.ContainsKey (key) ? Datas[key] : null;
 	}
 
 	public RankingRewardInfo GetRewardInfo(int key)
