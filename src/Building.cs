@@ -436,7 +436,7 @@ public class Building : MonoBehaviour, IEconomyBuilding
 
         // Boosts with affect types 3, 7 and 8 are recorded against all floors instead of the given
         // floor.
-        if (boostInfo.AffectType == 3 || boostInfo.AffectType == 7 || boostInfo.AffectType == 8)
+        if (boostInfo.AffectType == (int)BoostAffectType.AllProfitAmount || boostInfo.AffectType == (int)BoostAffectType.AllProfitSpeed || boostInfo.AffectType == (int)BoostAffectType.AllCostReduce)
         {
             Stat.SetBoost(owner, ID, level, Constants.AllFloor);
         }
