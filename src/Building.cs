@@ -234,8 +234,8 @@ public class Building : MonoBehaviour, IEconomyBuilding
 
         // Offline seconds are taken off the remaining time boost, and the result is never allowed
         // below 0. For example, 600 seconds saved and 250 seconds away leaves 350.
-        float remainTimeMulti = (float)GetTimeDiffSecondsFromLastPlay();
-        Stat.TimeBoostAmountMulti -= remainTimeMulti;
+        float offlineSeconds = (float)GetTimeDiffSecondsFromLastPlay();
+        Stat.TimeBoostAmountMulti -= offlineSeconds;
 
         if(Stat.TimeBoostAmountMulti < 0)
         {
@@ -412,11 +412,11 @@ public class Building : MonoBehaviour, IEconomyBuilding
                 break;
 
             case BoostOwner.Charge:
-                ShopInfo infoTable = TableData.GetData(TableDataID.ShopInfo, gradeTableID) as ShopInfo;
+                ShopInfo shopInfo = TableData.GetData(TableDataID.ShopInfo, gradeTableID) as ShopInfo;
 
-                if (infoTable != null)
+                if (shopInfo != null)
                 {
-                    boostID = infoTable.ItemValue;
+                    boostID = shopInfo.ItemValue;
                     ID = gradeTableID;
                 }
 
@@ -490,17 +490,17 @@ public class Building : MonoBehaviour, IEconomyBuilding
     public bool UpgradeFloor(int floor, int addLevel)
     {
         Floor floorObj = GetFloor(floor);
-        FloorGradeInfo floorInfo = floorObj != null ? TableData.GetFloorGradeData(floor, floorObj.Level + addLevel) as FloorGradeInfo : null;
-        FloorInfo idFloorInfo = TableData.GetData(TableDataID.FloorInfo, floor) as FloorInfo;
+        FloorGradeInfo gradeInfo = floorObj != null ? TableData.GetFloorGradeData(floor, floorObj.Level + addLevel) as FloorGradeInfo : null;
+        FloorInfo floorInfo = TableData.GetData(TableDataID.FloorInfo, floor) as FloorInfo;
 
-        if (floorObj != null && floorInfo != null && idFloorInfo != null)
+        if (floorObj != null && gradeInfo != null && floorInfo != null)
         {
             // The cost must be strictly less than the money held. For example, 1000 money cannot
             // pay a cost of exactly 1000.
-            if (floorInfo.Cost < Stat.GetMoney(MoneyType.Money))
+            if (gradeInfo.Cost < Stat.GetMoney(MoneyType.Money))
             {
-                Stat.AddMoney(MoneyType.Money, -floorInfo.Cost);
-                floorObj.LevelUp(floorInfo);
+                Stat.AddMoney(MoneyType.Money, -gradeInfo.Cost);
+                floorObj.LevelUp(gradeInfo);
                 // Boosts are refreshed after the level-up so they act on the new floor values.
                 Boosts.RefreshBoost(floorObj);
 
@@ -681,8 +681,8 @@ public class Building : MonoBehaviour, IEconomyBuilding
             // A hovered object on the UI layer blocks the tap, unless it is tagged IgnoreUIBlock.
             if (UICamera.hoveredObject != null && String.Compare(UICamera.hoveredObject.tag, "IgnoreUIBlock") != 0)
             {
-                int checkUI = UICamera.hoveredObject.layer;
-                if (checkUI.CompareTo(LayerMask.NameToLayer("UI")) == 0)
+                int hoveredLayer = UICamera.hoveredObject.layer;
+                if (hoveredLayer.CompareTo(LayerMask.NameToLayer("UI")) == 0)
                 {
                     return;
                 }
@@ -963,15 +963,15 @@ public class BuildingResHolder
 
     public void Clear()
     {
-        var iter = resources.GetEnumerator();
+        var buildingIter = resources.GetEnumerator();
 
-        while (iter.MoveNext())
+        while (buildingIter.MoveNext())
         {
-            var iter2 = iter.Current.Value.GetEnumerator();
+            var spriteIter = buildingIter.Current.Value.GetEnumerator();
 
-            while (iter2.MoveNext())
+            while (spriteIter.MoveNext())
             {
-                GameObject.Destroy(iter2.Current.Value);
+                GameObject.Destroy(spriteIter.Current.Value);
             }
         }
 

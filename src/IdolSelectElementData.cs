@@ -10,9 +10,9 @@ public class IdolSelectElementData : IReuseCellData
 
     private IdolGroupInfo tableInfo;
 
-    public IdolSelectElementData(IdolGroupInfo table)
+    public IdolSelectElementData(IdolGroupInfo groupInfo)
     {
-        this.tableInfo = table;
+        this.tableInfo = groupInfo;
     }
 
     #region IReuseCellData interface implementation...
@@ -24,7 +24,7 @@ public class IdolSelectElementData : IReuseCellData
 
     public IdolGroupInfo GetData() { return this.tableInfo; }
 
-    public void SetData(IdolGroupInfo table) { this.tableInfo = table; }
+    public void SetData(IdolGroupInfo groupInfo) { this.tableInfo = groupInfo; }
 
     #endregion
 }

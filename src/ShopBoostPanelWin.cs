@@ -89,8 +89,8 @@ public class ShopBoostElementWin : UIReuseScrollViewCell
         }
         
 
-        double redStone = elementData.Controller.GetStat().GetMoney(MoneyType.Diamond);
-        item.BuyButton.isEnabled = redStone >= data.Price;
+        double diamond = elementData.Controller.GetStat().GetMoney(MoneyType.Diamond);
+        item.BuyButton.isEnabled = diamond >= data.Price;
     }
     #endregion
 
@@ -168,8 +168,8 @@ public class ShopBoostPanel : UIElement
 
     private void OnBuyItem(ShopInfo shopInfo)
     {
-        double redStone = controller.GetStat().GetMoney(MoneyType.Diamond);
-        if (redStone < shopInfo.Price)
+        double diamond = controller.GetStat().GetMoney(MoneyType.Diamond);
+        if (diamond < shopInfo.Price)
         {
             return;
         }

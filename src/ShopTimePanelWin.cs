@@ -84,8 +84,8 @@ public class ShopTimeElementWin : UIReuseScrollViewCell
         TimeSpan time = TimeSpan.FromDays(data.ItemValue);
         item.DescriptionLabel.text = string.Format(elementData.Controller.GetStringInfoText(data.ItemDescStringKey), CurrencyConverter.GetCurrencyIntoString(dps * time.TotalSeconds));
 
-        double money = elementData.Controller.GetStat().GetMoney(MoneyType.Diamond);
-        item.BuyButton.isEnabled = money >= data.Price;
+        double diamond = elementData.Controller.GetStat().GetMoney(MoneyType.Diamond);
+        item.BuyButton.isEnabled = diamond >= data.Price;
     }
     #endregion
 
@@ -155,8 +155,8 @@ public class ShopTimePanel : UIElement
 
     private void OnBuyItem(ShopInfo shopInfo)
     {
-        double money = controller.GetStat().GetMoney(MoneyType.Diamond);
-        if (money < shopInfo.Price)
+        double diamond = controller.GetStat().GetMoney(MoneyType.Diamond);
+        if (diamond < shopInfo.Price)
         {
             return;
         }

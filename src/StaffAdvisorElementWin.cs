@@ -78,14 +78,14 @@ public class StaffAdvisorElementWin : UIElement
             }
 
             // Tier levels are 1-based, so slot i shows the boost for level i + 1.
-            AdvisorInfo derivedInfo = controller.GetAdvisorTableInfo(tableInfoID, i + 1) as AdvisorInfo;
-            if (derivedInfo == null)
+            AdvisorInfo tierInfo = controller.GetAdvisorTableInfo(tableInfoID, i + 1) as AdvisorInfo;
+            if (tierInfo == null)
             {
                 BoostLevLabel[i].text = string.Empty;
             }
             else
             {
-                BoostInfo boostInfo = controller.GetDataTable(TableDataID.BoostInfo, derivedInfo.BoostID) as BoostInfo;
+                BoostInfo boostInfo = controller.GetDataTable(TableDataID.BoostInfo, tierInfo.BoostID) as BoostInfo;
                 if (boostInfo == null)
                 {
                     BoostLevLabel[i].text = string.Empty;
