@@ -14,7 +14,7 @@ public class NPCManager
     private   Dictionary<int, Advisor>      advisors  = new Dictionary<int, Advisor>();
     private   Dictionary<int, List<Character>> NPCs   = new Dictionary<int, List<Character>>();
     /// <summary>
-    /// Per-floor counter handed out by GetNextSoringLayer, so every character added to a floor
+    /// Per-floor counter handed out by GetNextSortingLayer, so every character added to a floor
     /// draws on top of the ones added before it.
     /// </summary>
     private   Dictionary<int, int>             sortingLayers = new Dictionary<int, int>();
@@ -129,7 +129,7 @@ public class NPCManager
         {
             // The idol takes a layer from the counter of its room's floor, so it shares that
             // sequence with the NPCs, VIPs and advisors on the same floor.
-            cl.InitCharLayer(GetNextSoringLayer(idolRoom.MyFloor));
+            cl.InitCharLayer(GetNextSortingLayer(idolRoom.MyFloor));
         }
 
         myIdol = idol;
@@ -184,7 +184,7 @@ public class NPCManager
         ChangeSortingLayer cl = npc.GetComponent<ChangeSortingLayer>();
         if (cl != null)
         {
-            cl.InitCharLayer(GetNextSoringLayer(floor));
+            cl.InitCharLayer(GetNextSortingLayer(floor));
         }
 
         Singleton<EffResHolder>.Get().CreateEffect(Constants.EffCharSpawn, go.transform.position);
@@ -244,7 +244,7 @@ public class NPCManager
         ChangeSortingLayer cl = go.GetComponent<ChangeSortingLayer>();
         if (cl != null)
         {
-            cl.InitCharLayer(GetNextSoringLayer(floor));
+            cl.InitCharLayer(GetNextSortingLayer(floor));
         }
 
         Singleton<EffResHolder>.Get().CreateEffect(Constants.EffCharSpawn, go.transform.position);
@@ -337,7 +337,7 @@ public class NPCManager
         ChangeSortingLayer cl = go.GetComponent<ChangeSortingLayer>();
         if (cl != null)
         {
-            cl.InitCharLayer(GetNextSoringLayer(floor));
+            cl.InitCharLayer(GetNextSortingLayer(floor));
         }
 
         Singleton<EffResHolder>.Get().CreateEffect(Constants.EffCharSpawn, go.transform.position);
@@ -373,7 +373,7 @@ public class NPCManager
     /// <summary>
     /// This always returns 0, whether or not the floor has an advisor.
     /// </summary>
-    public int GetGetvisorLevel(int floor)
+    public int GetAdvisorLevel(int floor)
     {
         Advisor adv = GetAdvisor(floor);
         if(adv != null)
@@ -434,7 +434,7 @@ public class NPCManager
     /// Counts from 0 for each floor: the first call for a floor returns 0, the next 1, then 2, and
     /// so on until ClearInfo resets it.
     /// </summary>
-    public int GetNextSoringLayer(int floor)
+    public int GetNextSortingLayer(int floor)
     {
         if (!sortingLayers.ContainsKey(floor))
         {
