@@ -136,7 +136,7 @@ public class RankingRewardWin : UIElement
 
 	public override void ChangeLanauge(LanguageType type)
 	{
-		if (!(null == UIElement.controller))
+		if (UIElement.controller != null)
 		{
 			SetupFixedLabel();
 		}
