@@ -76,7 +76,7 @@ public class StaffManagerElementWin : UIElement
         BoostInfo boostInfo = controller.GetDataTable(TableDataID.BoostInfo, gradeInfo.BoostID) as BoostInfo;
         
         // AffectType 0 shows the boost name without a rate.
-        if(boostInfo == null || boostInfo.AffectType == 0)
+        if(boostInfo == null || boostInfo.AffectType == (int)BoostAffectType.None)
              Description.text = boostInfo == null ? string.Empty : controller.GetStringInfoText(boostInfo.NameStringKey);
         else
         {

@@ -20,7 +20,7 @@ public class SupporterFoodTruckPanel : UIElement
             return;
         }
 
-        List<EventNPCRewardInfo> npcRewardInfoList = table.GetCategory(3);
+        List<EventNPCRewardInfo> npcRewardInfoList = table.GetCategory((int)NPCCategory.FOOD_TRUCK);
         if (npcRewardInfoList == null || npcRewardInfoList.Count <= 0)
         {
             return;
