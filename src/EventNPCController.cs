@@ -299,13 +299,13 @@ public class EventNPCController
         eventNPC.gameObject.transform.parent = sceneRoot;
         float yPos = UnityEngine.Random.Range(Constants.EventNPCMinY, Constants.EventNPCMaxY); 
         // Range(0, 2) on ints returns 0 or 1, so each side is chosen with equal chance.
-        float yFlipper = UnityEngine.Random.Range(0, 2) != 0 ? -1.0f : 1.0f;
+        float sideSign = UnityEngine.Random.Range(0, 2) != 0 ? -1.0f : 1.0f;
         float halfWidth = Constants.ResolutionX / 2;
         // The start lies one character width beyond the screen edge and the end mirrors it on the
         // other side. For example, with a resolution width of 720 and a width of 100, the walk
         // runs from +460 to -460 or from -460 to +460.
-        float startPos = yFlipper * halfWidth + yFlipper * Constants.EventNPCMaxWidth;
-        float endPos = -1 * yFlipper * halfWidth + -1 * yFlipper * Constants.EventNPCMaxWidth;
+        float startPos = sideSign * halfWidth + sideSign * Constants.EventNPCMaxWidth;
+        float endPos = -1 * sideSign * halfWidth + -1 * sideSign * Constants.EventNPCMaxWidth;
         eventNPC.GroupID = data.RandomGroupID;
 		eventNPC.InfoTableID = data.ID;
 		eventNPC.Category = data.Category;

@@ -81,8 +81,8 @@ public class StaffManagerElementWin : UIElement
         else
         {
             // Rate in hundredths as a float, e.g. 125 gives "1.25".
-            var desc = (float)boostInfo.Rate / 100f;
-            Description.text = boostInfo == null ? string.Empty : string.Format(controller.GetStringInfoText(boostInfo.NameStringKey), desc.ToString("F2"));
+            var rate = (float)boostInfo.Rate / 100f;
+            Description.text = boostInfo == null ? string.Empty : string.Format(controller.GetStringInfoText(boostInfo.NameStringKey), rate.ToString("F2"));
         }
 
         LevelUpButton.isEnabled = true;

@@ -148,15 +148,15 @@ public class UIController {
     {
 		switch (ID) {
 			case TableDataID.VipGradeInfo:
-				VipGradeInfoTable vipInfo = GetDataTable (TableDataID.VipGradeInfo) as VipGradeInfoTable;
-				if (vipInfo != null) {
-					return vipInfo.GetData (infoTableID, level);
+				VipGradeInfoTable vipGradeTable = GetDataTable (TableDataID.VipGradeInfo) as VipGradeInfoTable;
+				if (vipGradeTable != null) {
+					return vipGradeTable.GetData (infoTableID, level);
 				}
 				break;
 			case TableDataID.FameGradeInfo:
-				FameGradeInfoTable spInfo = GetDataTable (TableDataID.FameGradeInfo) as FameGradeInfoTable;
-				if (spInfo != null) {
-					return spInfo.GetData (infoTableID, level);
+				FameGradeInfoTable fameGradeTable = GetDataTable (TableDataID.FameGradeInfo) as FameGradeInfoTable;
+				if (fameGradeTable != null) {
+					return fameGradeTable.GetData (infoTableID, level);
 				}
 				break;
 			default:
@@ -328,11 +328,11 @@ public class UIController {
             if (vip == null)
                 return true;
 
-            var table = modelData.DataMgr.FindVIPbyFloor(floor) as VipInfo;
-            if (table == null)
+            var vipInfo = modelData.DataMgr.FindVIPbyFloor(floor) as VipInfo;
+            if (vipInfo == null)
                 return true;
 
-			if (vip.Level < table.MaxLevel)
+			if (vip.Level < vipInfo.MaxLevel)
                 return false;
         }
 

@@ -137,31 +137,31 @@ public class UpgradeBizWin : UIElement
     private bool SetupBizCard(BizGradeInfoTable bizGradeTable, BoostInfoTable boostTable, int nextGrade, GameStat stat)
     {
         //Normal Biz
-        BizGradeInfo ninfo = bizGradeTable.GetData(stat.BizGrade) as BizGradeInfo;
-        BoostInfo ninfobo = ninfo == null ? null : boostTable.GetData(ninfo.PermanentBoostID) as BoostInfo;
-        if (ninfo == null || ninfobo == null)
+        BizGradeInfo currentGradeInfo = bizGradeTable.GetData(stat.BizGrade) as BizGradeInfo;
+        BoostInfo currentBoostInfo = currentGradeInfo == null ? null : boostTable.GetData(currentGradeInfo.PermanentBoostID) as BoostInfo;
+        if (currentGradeInfo == null || currentBoostInfo == null)
         {
             Hide();
             return false;
         }
 
-        CurrentBizTrophy.spriteName = ninfo.GradeIconName;
-        CurrentBizGradeLabel.text = ninfo.Level.ToString();
+        CurrentBizTrophy.spriteName = currentGradeInfo.GradeIconName;
+        CurrentBizGradeLabel.text = currentGradeInfo.Level.ToString();
         // Rate is scaled by 0.01 before formatting, e.g. a rate of 150 is passed as 1.5;
         // ProfitSpeed is set only in SetupFixedLabel, so a language must be applied before Show.
-        CurrentBoostSpeedLabel.text = string.Format(ProfitSpeed, 0.01f * ninfobo.Rate);
+        CurrentBoostSpeedLabel.text = string.Format(ProfitSpeed, 0.01f * currentBoostInfo.Rate);
 
-        BizGradeInfo info = bizGradeTable.GetData(nextGrade) as BizGradeInfo;
-        BoostInfo infobo = info == null ? null : boostTable.GetData(info.PermanentBoostID) as BoostInfo;
-        if (info == null || infobo == null)
+        BizGradeInfo nextGradeInfo = bizGradeTable.GetData(nextGrade) as BizGradeInfo;
+        BoostInfo nextBoostInfo = nextGradeInfo == null ? null : boostTable.GetData(nextGradeInfo.PermanentBoostID) as BoostInfo;
+        if (nextGradeInfo == null || nextBoostInfo == null)
         {
             Hide();
             return false;
         }        
         
-        NextBizTrophy.spriteName = info.GradeIconName;
-        NextBizGradeLabel.text = info.Level.ToString();
-        NextBoostSpeedLabel.text = string.Format(ProfitSpeed, 0.01f * infobo.Rate);
+        NextBizTrophy.spriteName = nextGradeInfo.GradeIconName;
+        NextBizGradeLabel.text = nextGradeInfo.Level.ToString();
+        NextBoostSpeedLabel.text = string.Format(ProfitSpeed, 0.01f * nextBoostInfo.Rate);
         return true;
     }    
 

@@ -165,12 +165,12 @@ public class WeeklyRankingWin : UIElement
             return;
         }
 
-        var subtracte = TimeSpan.FromTicks(remainTick);
+        var timeLeft = TimeSpan.FromTicks(remainTick);
         // With a day or more left only the day count is shown once; under a day the label updates
         // every second.
-        if (subtracte.Days > 0)
+        if (timeLeft.Days > 0)
         {
-            RemainTimeLabel.text = string.Format(remainDay, subtracte.Days);
+            RemainTimeLabel.text = string.Format(remainDay, timeLeft.Days);
         }
         else
         {
@@ -188,9 +188,9 @@ public class WeeklyRankingWin : UIElement
             return;
         }
 
-        var subtracte = TimeSpan.FromTicks(remainTick);
+        var timeLeft = TimeSpan.FromTicks(remainTick);
         // Hours and minutes are joined as text before formatting, with no zero padding.
-        RemainTimeLabel.text = string.Format(remainTime, subtracte.Hours + " : " + subtracte.Minutes);
+        RemainTimeLabel.text = string.Format(remainTime, timeLeft.Hours + " : " + timeLeft.Minutes);
     }
 
     void SetupRankingDatas(Dictionary<string, object> root)
