@@ -30,29 +30,29 @@ public class AdvisorInfoTable : IInfoTable
             return false;
         }
 
-        Dictionary<int, AdvisorInfo> a = JsonConvert.DeserializeObject<Dictionary<int, AdvisorInfo>>(res.text);
-        if (a == null)
+        Dictionary<int, AdvisorInfo> infoDict = JsonConvert.DeserializeObject<Dictionary<int, AdvisorInfo>>(res.text);
+        if (infoDict == null)
         {
             Debug.LogErrorFormat("error to load {0}", fileName);
         }
         else
         {
-            foreach (var v in a)
+            foreach (var pair in infoDict)
             {
                 // For a repeated floor and level pair the first entry wins. Later ones are only
                 // logged.
-                if (Datas.ContainsKey(v.Value.FloorNum) == false)
+                if (Datas.ContainsKey(pair.Value.FloorNum) == false)
                 {
-                    Datas.Add(v.Value.FloorNum, new Dictionary<int, AdvisorInfo>());
+                    Datas.Add(pair.Value.FloorNum, new Dictionary<int, AdvisorInfo>());
                 }
 
-                if (Datas[v.Value.FloorNum].ContainsKey(v.Value.Level) == false)
+                if (Datas[pair.Value.FloorNum].ContainsKey(pair.Value.Level) == false)
                 {
-                    Datas[v.Value.FloorNum].Add(v.Value.Level, v.Value);
+                    Datas[pair.Value.FloorNum].Add(pair.Value.Level, pair.Value);
                 }
                 else
                 {
-                    Debug.LogFormat("key collision in AdvisorInfoTable {0}/{1}", v.Value.FloorNum, v.Value.Level);
+                    Debug.LogFormat("key collision in AdvisorInfoTable {0}/{1}", pair.Value.FloorNum, pair.Value.Level);
                 }
             }
         }

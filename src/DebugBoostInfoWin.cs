@@ -43,9 +43,9 @@ public class DebugBoostInfoWin : UIElement
     {
         TextList.Clear();
 
-        var f = controller.GetFloor(floor);
+        var floorData = controller.GetFloor(floor);
         // An unknown floor leaves the list empty and the floor label unchanged.
-        if (f == null)
+        if (floorData == null)
             return;
 
         FloorLabel.text = floor.ToString() + "층";
@@ -63,11 +63,11 @@ public class DebugBoostInfoWin : UIElement
         TextList.Add(strBuffer.ToString());
 
         strBuffer.Remove(0, strBuffer.Length);
-        strBuffer.AppendFormat("profit = {0}", f.Gainer.Profit);
+        strBuffer.AppendFormat("profit = {0}", floorData.Gainer.Profit);
         TextList.Add(strBuffer.ToString());
 
         strBuffer.Remove(0, strBuffer.Length);
-        strBuffer.AppendFormat("Cooltime = {0}", f.Gainer.CoolTime);
+        strBuffer.AppendFormat("Cooltime = {0}", floorData.Gainer.CoolTime);
         TextList.Add(strBuffer.ToString());
         
         // DPS, profit and cooltime lines are already written before this check, so they still show

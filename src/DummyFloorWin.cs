@@ -132,18 +132,18 @@ public class DummyFloorWin : UIElement
                 // Costs between 1,000 and 1,000,000 (exclusive) are shown whole. Anything else is
                 // split into a number and a unit suffix. A cost of 0 gives Log10 = -Infinity,
                 // which falls to the split branch.
-                double tmpByDigit = Math.Log10((upgradeLevelData == null) ? 0 : upgradeLevelData.Cost);
+                double costByDigit = Math.Log10((upgradeLevelData == null) ? 0 : upgradeLevelData.Cost);
 
-                if (3 < tmpByDigit && tmpByDigit < 6)
+                if (3 < costByDigit && costByDigit < 6)
                 {
                     OpenFloorCost.text = CurrencyConverter.GetCurrencyIntoString(upgradeLevelData.Cost);
                     OpenFloorCostDigit.text = string.Empty;
                 }
                 else
                 {
-                    String singleString = CurrencyConverter.GetCurrencyIntoString(upgradeLevelData.Cost);
-                    singleString = CurrencyConverter.RemoveCurrentDigit(singleString);
-                    OpenFloorCost.text = singleString;
+                    String costString = CurrencyConverter.GetCurrencyIntoString(upgradeLevelData.Cost);
+                    costString = CurrencyConverter.RemoveCurrentDigit(costString);
+                    OpenFloorCost.text = costString;
 
                     string digitPostFix = CurrencyConverter.GetCurrencyIntoString(upgradeLevelData.Cost);
                     OpenFloorCostDigit.text = CurrencyConverter.GetCurrentDigit(digitPostFix);
@@ -180,10 +180,10 @@ public class DummyFloorWin : UIElement
         }
         else
         {
-            string singleString = CurrencyConverter.GetCurrencyIntoString(floor.Gainer.Profit);
-            ProfitDigit.text = CurrencyConverter.GetCurrentDigit(singleString);
+            string profitString = CurrencyConverter.GetCurrencyIntoString(floor.Gainer.Profit);
+            ProfitDigit.text = CurrencyConverter.GetCurrentDigit(profitString);
             strBuffer.Remove(0, strBuffer.Length);
-            Profit.text = strBuffer.AppendFormat("{0}", CurrencyConverter.RemoveCurrentDigit(singleString)).ToString();
+            Profit.text = strBuffer.AppendFormat("{0}", CurrencyConverter.RemoveCurrentDigit(profitString)).ToString();
         }
         strBuffer.Remove(0, strBuffer.Length);
 
@@ -199,10 +199,10 @@ public class DummyFloorWin : UIElement
         }
         else
         {
-            string singleString = CurrencyConverter.GetCurrencyIntoString((upgradeLevelData == null) ? 0 : upgradeLevelData.Cost);
-            UpgradeCostDigit.text = CurrencyConverter.GetCurrentDigit(singleString);
+            string costString = CurrencyConverter.GetCurrencyIntoString((upgradeLevelData == null) ? 0 : upgradeLevelData.Cost);
+            UpgradeCostDigit.text = CurrencyConverter.GetCurrentDigit(costString);
             strBuffer.Remove(0, strBuffer.Length);
-            UpgradeCost.text = strBuffer.AppendFormat("{0}", (upgradeLevelData == null) ? "Max" : CurrencyConverter.RemoveCurrentDigit(singleString)).ToString();
+            UpgradeCost.text = strBuffer.AppendFormat("{0}", (upgradeLevelData == null) ? "Max" : CurrencyConverter.RemoveCurrentDigit(costString)).ToString();
         }
         strBuffer.Remove(0, strBuffer.Length);
 
@@ -342,20 +342,20 @@ public class DummyFloorWin : UIElement
         }
     }
 
-    public void SetButtonState(ButtonIndex index, bool b)
+    public void SetButtonState(ButtonIndex index, bool active)
     {
         switch (index)
         {
             case ButtonIndex.GainProfit:
                 
                 if (GainProfitBtn != null)
-                    GainProfitBtn.gameObject.SetActive(b);
+                    GainProfitBtn.gameObject.SetActive(active);
                 
                 break;
 
             case ButtonIndex.OpenFloor:
                 if (OpenFloorBtn != null)
-                    OpenFloorBtn.gameObject.SetActive(b);
+                    OpenFloorBtn.gameObject.SetActive(active);
 
                 break;
         }
@@ -429,15 +429,15 @@ public class DummyFloorWin : UIElement
             {
                 SoundService.Instance.PlayFx("store_upgrade", false);
 
-                var uIConLocalPos = GradeIcon.transform.localPosition;
-                uIConLocalPos.x += GradeIcon.width / 2;
+                var iconLocalPos = GradeIcon.transform.localPosition;
+                iconLocalPos.x += GradeIcon.width / 2;
 
                 // The twinkle plays only when the upgrade crosses into a different store grade
                 // tier (its RequiredLevel changes).
                 if (beforeBuildingLevelInfo != null && upgradeBuildingLevelInfo != null && 
                     beforeBuildingLevelInfo.RequiredLevel != upgradeBuildingLevelInfo.RequiredLevel)
                 {
-                    Singleton<EffResHolder>.Get().CreateEffect(Constants.EffTwinkle, OpenUIRoot.transform, uIConLocalPos);                    
+                    Singleton<EffResHolder>.Get().CreateEffect(Constants.EffTwinkle, OpenUIRoot.transform, iconLocalPos);                    
                 }
 
                 Singleton<EffResHolder>.Get().CreateEffect(Constants.EffUpgrade, OpenUIRoot.transform, 

@@ -38,11 +38,11 @@ public class DummyHUD : UIElement
         base.Init(myOwner);
         if(TopMid != null)
         {
-            var POS = TopMid.localPosition;
+            var topMidPos = TopMid.localPosition;
 
             // Moves the top anchor down by half the top safe-area inset to clear notches.
-            POS.y -= (Screen.height - Screen.safeArea.y - Screen.safeArea.height) * 0.5f;
-            TopMid.localPosition = POS;
+            topMidPos.y -= (Screen.height - Screen.safeArea.y - Screen.safeArea.height) * 0.5f;
+            TopMid.localPosition = topMidPos;
         }
     }
 
@@ -67,8 +67,8 @@ public class DummyHUD : UIElement
 
             // Same band as the floor panels: values between 1e3 and 1e6 are shown whole, others as
             // number plus unit suffix.
-            double tmpByDigit = Math.Log10(stat.GetMoney(MoneyType.Money));
-            if (3 < tmpByDigit && tmpByDigit < 6)
+            double moneyByDigit = Math.Log10(stat.GetMoney(MoneyType.Money));
+            if (3 < moneyByDigit && moneyByDigit < 6)
             {
                 TotalMoney.text = strBuffer.ToString();
 
@@ -94,8 +94,8 @@ public class DummyHUD : UIElement
             strBuffer.Remove(0, strBuffer.Length);
             strBuffer.Append(CurrencyConverter.GetCurrencyIntoString(stat.POP));
 
-            double tmpByDigit = Math.Log10(stat.POP);
-            if (3 < tmpByDigit && tmpByDigit < 6)
+            double popByDigit = Math.Log10(stat.POP);
+            if (3 < popByDigit && popByDigit < 6)
             {
                 POP.text = strBuffer.ToString();
 
@@ -281,11 +281,11 @@ public class DummyHUD : UIElement
 
     public void OnClickGoHome()
     {
-        Floor Idolfloor = controller.GetFloor(Constants.SpecialFloorIdolRoom);
-        if(Idolfloor == null)
+        Floor idolFloor = controller.GetFloor(Constants.SpecialFloorIdolRoom);
+        if(idolFloor == null)
             return;
 
-        if(Idolfloor.gameObject == null)
+        if(idolFloor.gameObject == null)
             return;
 
         // The button stays disabled until the camera tween completes, which blocks overlapping
@@ -294,7 +294,7 @@ public class DummyHUD : UIElement
 
         Camera2D.IsClickGoHome = true;
 
-        Vector2 artPos = (Vector2)Idolfloor.transform.localPosition;
+        Vector2 artPos = (Vector2)idolFloor.transform.localPosition;
       
         LeanTween.moveLocalY(
             Camera2D.gameObject,

@@ -114,18 +114,18 @@ public class IdolCharacters : Character
 		// to "idle6"; missing ones are skipped.
 		for (int k = 0; k < 6; k++)
 		{
-			string text = groupInfo.DefAnimName + (k + 1);
-			if (animFinder.Contains(text))
+			string idleName = groupInfo.DefAnimName + (k + 1);
+			if (animFinder.Contains(idleName))
 			{
-				idleActions.Add(text);
+				idleActions.Add(idleName);
 			}
 		}
 		for (int l = 0; l < groupInfo.MaxInteractionAnimNum; l++)
 		{
-			string text2 = groupInfo.InteractionAnimName + (l + 1);
-			if (animFinder.Contains(text2))
+			string touchName = groupInfo.InteractionAnimName + (l + 1);
+			if (animFinder.Contains(touchName))
 			{
-				touchActions.Add(text2);
+				touchActions.Add(touchName);
 			}
 		}
 		return true;

@@ -60,13 +60,13 @@ public class RewardNPCWin : UIElement
         case MoneyType.Money:
           this.Icon.spriteName = Constants.IconMoney;
           this.MoneySprite.spriteName = "img_big_cash";
-          string currencyIntoString1 = CurrencyConverter.GetCurrencyIntoString(moneyAmount);
+          string cashString = CurrencyConverter.GetCurrencyIntoString(moneyAmount);
           // Amounts between 1,000 and 1,000,000 are shown as a full string with no separate digit
           // label; others are split in two.
-          double num1 = System.Math.Log10(moneyAmount);
-          if (3.0 < num1 && num1 < 6.0)
+          double cashByDigit = System.Math.Log10(moneyAmount);
+          if (3.0 < cashByDigit && cashByDigit < 6.0)
           {
-            this.MoneyAmount.text = currencyIntoString1;
+            this.MoneyAmount.text = cashString;
             if (this.Digit != null)
             {
               this.Digit.text = string.Empty;
@@ -75,17 +75,17 @@ public class RewardNPCWin : UIElement
             break;
           }
           if (this.Digit != null)
-            this.Digit.text = CurrencyConverter.GetCurrentDigit(currencyIntoString1);
-          this.MoneyAmount.text = CurrencyConverter.RemoveCurrentDigit(currencyIntoString1);
+            this.Digit.text = CurrencyConverter.GetCurrentDigit(cashString);
+          this.MoneyAmount.text = CurrencyConverter.RemoveCurrentDigit(cashString);
           break;
         case MoneyType.POP:
           this.Icon.spriteName = Constants.IconPOP;
           this.MoneySprite.spriteName = "img_big_popular_point";
-          string currencyIntoString2 = CurrencyConverter.GetCurrencyIntoString(moneyAmount);
-          double num2 = System.Math.Log10(moneyAmount);
-          if (3.0 < num2 && num2 < 6.0)
+          string popString = CurrencyConverter.GetCurrencyIntoString(moneyAmount);
+          double popByDigit = System.Math.Log10(moneyAmount);
+          if (3.0 < popByDigit && popByDigit < 6.0)
           {
-            this.MoneyAmount.text = currencyIntoString2;
+            this.MoneyAmount.text = popString;
             if (this.Digit != null)
             {
               this.Digit.text = string.Empty;
@@ -94,8 +94,8 @@ public class RewardNPCWin : UIElement
             break;
           }
           if (this.Digit != null)
-            this.Digit.text = CurrencyConverter.GetCurrentDigit(currencyIntoString2);
-          this.MoneyAmount.text = CurrencyConverter.RemoveCurrentDigit(currencyIntoString2);
+            this.Digit.text = CurrencyConverter.GetCurrentDigit(popString);
+          this.MoneyAmount.text = CurrencyConverter.RemoveCurrentDigit(popString);
           break;
         default:
           this.Icon.spriteName = string.Empty;
@@ -155,8 +155,8 @@ public class RewardNPCWin : UIElement
       if (result && UIElement.controller != null)
       {
         Debug.Log((object) "OnClickShowAD OK");
-        float data = (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("AdRewardRate");
-        UIElement.controller.AddMoney(this.moneyType, this.money * (double) data);
+        float adRewardRate = (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("AdRewardRate");
+        UIElement.controller.AddMoney(this.moneyType, this.money * (double) adRewardRate);
         if (this.moneyType != MoneyType.Diamond)
         {
           if (this.moneyType == MoneyType.Money)
@@ -198,8 +198,8 @@ public class RewardNPCWin : UIElement
     // Gems are taken before the reward is added. With a cost of 10 and a rate of 3, 500 coins
     // becomes 1500 for 10 gems.
     UIElement.controller.AddMoney(MoneyType.Diamond, -cost);
-    float data = (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("TripleRewardRate");
-    UIElement.controller.AddMoney(this.moneyType, this.money * (double) data);
+    float tripleRewardRate = (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("TripleRewardRate");
+    UIElement.controller.AddMoney(this.moneyType, this.money * (double) tripleRewardRate);
     if (this.NPCCategory == NPCCategory.NPC)
       SocialService.LogAnalytics("Purchase_GlobalEventTripleReward");
     else if (this.NPCCategory == NPCCategory.PET)

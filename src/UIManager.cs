@@ -384,14 +384,14 @@ public class UIManager : UIElement {
     {
         // The lookup goes through owner, so owner must be set to a UIManager that holds this
         // window.
-        UIElement upgradeUI = owner.GetWindow(winName);
+        UIElement mainWindow = owner.GetWindow(winName);
 
-        if (upgradeUI == null)
+        if (mainWindow == null)
         {
             return null;
         }
 
-        bool wasShown = upgradeUI.IsShow();
+        bool wasShown = mainWindow.IsShow();
         if (CurrentMainWindow != null)
         {
             CurrentMainWindow.Hide();
@@ -411,8 +411,8 @@ public class UIManager : UIElement {
         }
         else
         {
-            CurrentMainWindow = upgradeUI;
-            upgradeUI.Show();
+            CurrentMainWindow = mainWindow;
+            mainWindow.Show();
             if (tweener != null)
             {
                 tweener.PlayForward();
@@ -422,7 +422,7 @@ public class UIManager : UIElement {
                 label.gameObject.SetActive(true);
             }
 
-            AddOpenedWindow(winName, upgradeUI);
+            AddOpenedWindow(winName, mainWindow);
         }
 
         // The current NGUI touch is moved to fallThrough. This keeps the press that opened the
@@ -434,7 +434,7 @@ public class UIManager : UIElement {
             UICamera.currentTouch.pressed = UICamera.fallThrough;
         }
 
-        return upgradeUI;
+        return mainWindow;
     }
     /// <summary>
     /// 열린 창 목록에 추가하기.
@@ -477,9 +477,9 @@ public class UIManager : UIElement {
         {
             GameStat stat = controller.GetStat();
             double totalRevenue = stat.GetMoney(MoneyType.TotalRevenue);
-            BizGradeInfoTable d = UIElement.controller.GetDataTable(TableDataID.BizGradeInfo) as BizGradeInfoTable;
+            BizGradeInfoTable gradeTable = UIElement.controller.GetDataTable(TableDataID.BizGradeInfo) as BizGradeInfoTable;
 
-            int gradeNum = d.GetGradeByMoney(totalRevenue);
+            int gradeNum = gradeTable.GetGradeByMoney(totalRevenue);
             if (stat.BizGrade < gradeNum)
             {
                 OpenUpgradeBizWindow();
