@@ -52,7 +52,7 @@ public class DummyBuildingWin : UIElement
                 continue;
 
             // floor UI
-            GameObject go = GameObject.Instantiate(Resources.Load(Constants.PrefabUIFloorType1) as GameObject) as GameObject;
+            GameObject go = GameObject.Instantiate(Resources.Load(Constants.PrefabUIFloorType1) as GameObject);
 
             if (go == null)
             {
@@ -60,7 +60,7 @@ public class DummyBuildingWin : UIElement
                 // A load or component failure stops the build, so floors after it get no overlay.
                 return;
             }
-            DummyFloorWin win = go.GetComponent<DummyFloorWin>() as DummyFloorWin;
+            DummyFloorWin win = go.GetComponent<DummyFloorWin>();
             if (win == null)
             {
                 Debug.LogError("Add floor UI error");
@@ -77,7 +77,7 @@ public class DummyBuildingWin : UIElement
             go.transform.localPosition = Vector3.zero;
             go.transform.rotation = Quaternion.identity;
             go.transform.localScale = Vector3.one;
-            FloorWindow.Add(win as UIElement);
+            FloorWindow.Add(win);
         }                
     }
 

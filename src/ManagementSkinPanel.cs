@@ -122,7 +122,7 @@ public class ManagementSkinPanel : UIElement
                 window.ItemNameLabel.text = controller.GetStringInfoText(skinInfo.SkinNameStringKey);
                 // The text gets the boost multiplier and price: Rate 150 and price 300 give 1.5
                 // and 300.
-                window.DescriptionLabel.text = string.Format(controller.GetStringInfoText(39), ((float)boost.Rate * 0.01f), skinInfo.Price);
+                window.DescriptionLabel.text = string.Format(controller.GetStringInfoText(39), (boost.Rate * 0.01f), skinInfo.Price);
             },
             () =>
             {

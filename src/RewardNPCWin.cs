@@ -150,13 +150,13 @@ public class RewardNPCWin : UIElement
   {
     // Disabled before the ad so repeated taps cannot stack rewards.
     this.ShowAD.isEnabled = false;
-    SocialService.ShowRewardAds(this.GetADKey(this.NPCCategory), this.GetBeforeAdsLog(), this.GetCompleteAdsLog(), (Action<bool>) (result =>
+    SocialService.ShowRewardAds(this.GetADKey(this.NPCCategory), this.GetBeforeAdsLog(), this.GetCompleteAdsLog(), result =>
     {
       if (result && UIElement.controller != null)
       {
-        Debug.Log((object) "OnClickShowAD OK");
+        Debug.Log("OnClickShowAD OK");
         float adRewardRate = (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("AdRewardRate");
-        UIElement.controller.AddMoney(this.moneyType, this.money * (double) adRewardRate);
+        UIElement.controller.AddMoney(this.moneyType, this.money * adRewardRate);
         if (this.moneyType != MoneyType.Diamond)
         {
           if (this.moneyType == MoneyType.Money)
@@ -174,7 +174,7 @@ public class RewardNPCWin : UIElement
       // The window closes after the ad whether it succeeded or not, so a failed video forfeits
       // this reward.
       this.Hide();
-    }));
+    });
   }
 
   public void OnClickConsumeDiamond()
@@ -199,7 +199,7 @@ public class RewardNPCWin : UIElement
     // becomes 1500 for 10 gems.
     UIElement.controller.AddMoney(MoneyType.Diamond, -cost);
     float tripleRewardRate = (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("TripleRewardRate");
-    UIElement.controller.AddMoney(this.moneyType, this.money * (double) tripleRewardRate);
+    UIElement.controller.AddMoney(this.moneyType, this.money * tripleRewardRate);
     if (this.NPCCategory == NPCCategory.NPC)
       SocialService.LogAnalytics("Purchase_GlobalEventTripleReward");
     else if (this.NPCCategory == NPCCategory.PET)
