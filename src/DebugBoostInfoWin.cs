@@ -226,6 +226,6 @@ public class DebugBoostInfoWin : UIElement
             return;
 
         // Fetched string is not used; this window has no localized labels.
-        string str = controller.GetStringInfoText(0);        
+        controller.GetStringInfoText(0);
     }
 }

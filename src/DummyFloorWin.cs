@@ -145,8 +145,7 @@ public class DummyFloorWin : UIElement
                     costString = CurrencyConverter.RemoveCurrentDigit(costString);
                     OpenFloorCost.text = costString;
 
-                    string digitPostFix = CurrencyConverter.GetCurrencyIntoString(upgradeLevelData.Cost);
-                    OpenFloorCostDigit.text = CurrencyConverter.GetCurrentDigit(digitPostFix);
+                    OpenFloorCostDigit.text = CurrencyConverter.GetCurrentDigit(CurrencyConverter.GetCurrencyIntoString(upgradeLevelData.Cost));
                 }
                 
             }

@@ -276,7 +276,7 @@ public class DummyHUD : UIElement
         if (controller == null)
             return;
 
-        var sdf = controller.GetStringInfoText(StableKey.AppTitle);        
+        controller.GetStringInfoText(StableKey.AppTitle);
     }
 
     public void OnClickGoHome()

@@ -20,8 +20,7 @@ public class IdolCharacters : Character
 
 	public override void Awake()
 	{
-		List<Animator> componentsInChildren = GetComponentsInChildren<Animator>().ToList();
-		animators = componentsInChildren;
+		animators = GetComponentsInChildren<Animator>().ToList();
 	}
 
 	public override void SetMovePosInfo(Vector3 left, Vector3 right)

@@ -17,16 +17,9 @@ public class StarterPackWin : UIElement
 
     public override void Show()
     {
-        {
-            UILabel crystalLabel = CrystalAmountLabel;
-            string stringSet = string.Empty;
-            
-            PriceLabel.text = stringSet;        //[Price]
-            stringSet = stringSet;
-
-            TimeJumpDayLabel.text = stringSet;
-            crystalLabel.text = stringSet;
-        }
+        PriceLabel.text = string.Empty;        //[Price]
+        TimeJumpDayLabel.text = string.Empty;
+        CrystalAmountLabel.text = string.Empty;
 
         PackageInfoTable packageTable = controller.GetDataTable(TableDataID.PackageInfo) as PackageInfoTable;
         if (packageTable == null)
