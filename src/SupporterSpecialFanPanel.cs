@@ -20,7 +20,7 @@ public class SupporterSpecialFanPanel : UIElement
             return;
         }
 
-        List<EventNPCRewardInfo> npcRewardInfoList = table.GetCategory(2);
+        List<EventNPCRewardInfo> npcRewardInfoList = table.GetCategory((int)NPCCategory.SPECIAL_FAN);
         if (npcRewardInfoList == null || npcRewardInfoList.Count <= 0)
         {
             return;
