@@ -90,12 +90,12 @@ public class GameStat
 	{
 		// Scans every boost under the owner and keeps the highest level among those whose TableID
 		// matches; returns 0 when there is none.
-		Dictionary<int, BoostDetail> boost = GetBoost(owner);
-		if (boost == null)
+		Dictionary<int, BoostDetail> ownerBoosts = GetBoost(owner);
+		if (ownerBoosts == null)
 		{
 			return 0;
 		}
-		Dictionary<int, BoostDetail>.Enumerator enumerator = boost.GetEnumerator();
+		Dictionary<int, BoostDetail>.Enumerator enumerator = ownerBoosts.GetEnumerator();
 		int result = 0;
 		while (enumerator.MoveNext())
 		{
@@ -205,14 +205,14 @@ public class GameStat
 	/// </summary>
 	public void Clear(bool prestage)
 	{
-		List<MoneyType> list = new List<MoneyType>(money.Keys);
-		for (int i = 0; i < list.Count; i++)
+		List<MoneyType> moneyTypes = new List<MoneyType>(money.Keys);
+		for (int i = 0; i < moneyTypes.Count; i++)
 		{
 			// Skips the entry at enumeration index 3 rather than a named currency, so which total
 			// survives depends on the order keys were added.
 			if (!prestage && i != 3)
 			{
-				money[list[i]] = 0.0;
+				money[moneyTypes[i]] = 0.0;
 			}
 		}
 		if (!prestage)

@@ -45,9 +45,9 @@ public class OfflineRewardWin : UIElement
 
   private void SetupRewardCoin(double coin)
   {
-    string currencyIntoString = CurrencyConverter.GetCurrencyIntoString(coin);
-    this.RewardCoinLabel.text = CurrencyConverter.RemoveCurrentDigit(currencyIntoString);
-    this.RewardCoinDigitLabel.text = CurrencyConverter.GetCurrentDigit(currencyIntoString);
+    string coinText = CurrencyConverter.GetCurrencyIntoString(coin);
+    this.RewardCoinLabel.text = CurrencyConverter.RemoveCurrentDigit(coinText);
+    this.RewardCoinDigitLabel.text = CurrencyConverter.GetCurrentDigit(coinText);
   }
 
   /// <summary>
@@ -77,9 +77,9 @@ public class OfflineRewardWin : UIElement
   private void SetupAdsRewardCoin(double coin)
   {
     coin *= (double) (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("AdRewardRate");
-    string currencyIntoString = CurrencyConverter.GetCurrencyIntoString(coin);
-    this.AdsRewardCoinLabel.text = CurrencyConverter.RemoveCurrentDigit(currencyIntoString);
-    this.AdsRewardCoinDigitLabel.text = CurrencyConverter.GetCurrentDigit(currencyIntoString);
+    string coinText = CurrencyConverter.GetCurrencyIntoString(coin);
+    this.AdsRewardCoinLabel.text = CurrencyConverter.RemoveCurrentDigit(coinText);
+    this.AdsRewardCoinDigitLabel.text = CurrencyConverter.GetCurrentDigit(coinText);
   }
 
   /// <summary>

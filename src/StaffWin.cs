@@ -105,13 +105,13 @@ public class StaffWin : UIElement
                 // The grade row just above the manager's current level is the next purchase.
                 if (vipInfoList[infoIndex].Level == nowLevel + 1)
                 {
-                    VipInfo gr = controller.GetDataTable(TableDataID.VipInfo, vipInfoList[infoIndex].VIPID) as VipInfo;
-                    VipGradeInfo nowgr = controller.GetNPCsGradeDataTable(TableDataID.VipGradeInfo, vipInfoList[infoIndex].VIPID, nowLevel) as VipGradeInfo;
-                    VipGradeInfo nextgr = controller.GetNPCsGradeDataTable(TableDataID.VipGradeInfo, vipInfoList[infoIndex].VIPID, vipInfoList[infoIndex].Level) as VipGradeInfo;
+                    VipInfo vipInfo = controller.GetDataTable(TableDataID.VipInfo, vipInfoList[infoIndex].VIPID) as VipInfo;
+                    VipGradeInfo nowGradeInfo = controller.GetNPCsGradeDataTable(TableDataID.VipGradeInfo, vipInfoList[infoIndex].VIPID, nowLevel) as VipGradeInfo;
+                    VipGradeInfo nextGradeInfo = controller.GetNPCsGradeDataTable(TableDataID.VipGradeInfo, vipInfoList[infoIndex].VIPID, vipInfoList[infoIndex].Level) as VipGradeInfo;
 
-                    if (nextgr != null)
+                    if (nextGradeInfo != null)
                     {
-                        StaffElementWins[recycleIndex].SetData(gr, nextgr);
+                        StaffElementWins[recycleIndex].SetData(vipInfo, nextGradeInfo);
                         isFind = true;
                         break;
                     }
@@ -381,30 +381,30 @@ public class StaffWin : UIElement
             int nowLevel = controller.GetStat().GetNowLevel(BoostOwner.VIP, vipInfoList[ii].VIPID);
             if (vipInfoList[ii].Level == nowLevel + 1)
             {
-                VipInfo gr = controller.GetDataTable(TableDataID.VipInfo, vipInfoList[ii].VIPID) as VipInfo;
-                VipGradeInfo nowgr = controller.GetNPCsGradeDataTable(TableDataID.VipGradeInfo, vipInfoList[ii].VIPID, nowLevel) as VipGradeInfo;
-                VipGradeInfo nextgr = controller.GetNPCsGradeDataTable(TableDataID.VipGradeInfo, vipInfoList[ii].VIPID, vipInfoList[ii].Level) as VipGradeInfo;
+                VipInfo vipInfo = controller.GetDataTable(TableDataID.VipInfo, vipInfoList[ii].VIPID) as VipInfo;
+                VipGradeInfo nowGradeInfo = controller.GetNPCsGradeDataTable(TableDataID.VipGradeInfo, vipInfoList[ii].VIPID, nowLevel) as VipGradeInfo;
+                VipGradeInfo nextGradeInfo = controller.GetNPCsGradeDataTable(TableDataID.VipGradeInfo, vipInfoList[ii].VIPID, vipInfoList[ii].Level) as VipGradeInfo;
 
-                if (nextgr != null)
+                if (nextGradeInfo != null)
                 {
-                    if (nextgr.Level == 1)
+                    if (nextGradeInfo.Level == 1)
                     {
-                        if (controller.AddVIP(gr.FloorNum) == true)
+                        if (controller.AddVIP(vipInfo.FloorNum) == true)
                         {
-                            SocialService.LogAnalytics(string.Format("UpgradeF{0}_VIP", gr.FloorNum), 
+                            SocialService.LogAnalytics(string.Format("UpgradeF{0}_VIP", vipInfo.FloorNum), 
                                 new Firebase.Analytics.Parameter("BizGrade", controller.GetStat().BizGrade),
-                                new Firebase.Analytics.Parameter("UpgradeLevel", nextgr.Level));
+                                new Firebase.Analytics.Parameter("UpgradeLevel", nextGradeInfo.Level));
                             
                             ableQuickBuy = true;
                         }
                     }
                     else
                     {
-                        if (controller.UpgradeVIP(gr.FloorNum, 1) == true)
+                        if (controller.UpgradeVIP(vipInfo.FloorNum, 1) == true)
                         {
-                            SocialService.LogAnalytics(string.Format("UpgradeF{0}_VIP", gr.FloorNum), 
+                            SocialService.LogAnalytics(string.Format("UpgradeF{0}_VIP", vipInfo.FloorNum), 
                                 new Firebase.Analytics.Parameter("BizGrade", controller.GetStat().BizGrade),
-                                new Firebase.Analytics.Parameter("UpgradeLevel", nextgr.Level));
+                                new Firebase.Analytics.Parameter("UpgradeLevel", nextGradeInfo.Level));
                             
                             ableQuickBuy = true;
                         }

@@ -52,11 +52,11 @@ public class WebViewWin : UIElement
                                         0);
             
 
-            Vector3 vec3 = viewAreaWidget.worldCorners[0];
-            Vector3 vec4 = viewAreaWidget.worldCorners[2];
+            Vector3 bottomLeft = viewAreaWidget.worldCorners[0];
+            Vector3 topRight = viewAreaWidget.worldCorners[2];
 
-            Vector3 scrPos1 = UICamera.mainCamera.WorldToScreenPoint(vec3);
-            Vector3 scrPos2 = UICamera.mainCamera.WorldToScreenPoint(vec4);
+            Vector3 scrPos1 = UICamera.mainCamera.WorldToScreenPoint(bottomLeft);
+            Vector3 scrPos2 = UICamera.mainCamera.WorldToScreenPoint(topRight);
   
 
             int left = (int) scrPos1.x;
