@@ -101,17 +101,10 @@ public class GameStat
 		{
 			if (enumerator.Current.Value.TableID == ownerTableID)
 			{
-				int val;
 				if (result < enumerator.Current.Value.Level)
 				{
-					val = enumerator.Current.Value.Level;
-					result = val;
+					result = enumerator.Current.Value.Level;
 				}
-				else
-				{
-					val = result;
-				}
-				result = val;
 			}
 		}
 		return result;
@@ -154,8 +147,7 @@ public class GameStat
 		}
 		if (!boosts[ownerType].ContainsKey(infoTableID))
 		{
-			BoostDetail value = new BoostDetail(infoTableID, level, targetFloor);
-			boosts[ownerType].Add(infoTableID, value);
+			boosts[ownerType].Add(infoTableID, new BoostDetail(infoTableID, level, targetFloor));
 		}
 		else
 		{
@@ -284,11 +276,7 @@ public class GameStat
 		}
 		try
 		{
-			Dictionary<MoneyType, double> obj = money;
-			Dictionary<MoneyType, double> dictionary = obj;
-			MoneyType key = type;
-			MoneyType key2 = key;
-			obj[key] = dictionary[key2] + amount;
+			money[type] += amount;
 			if (money[type] < 0.0)
 			{
 				money[type] = 0.0;
