@@ -26,7 +26,7 @@ public class MoregameElementWin : UIReuseScrollViewCell
     this.elementData = CellData as MoregameElementData;
     if (this.elementData == null)
     {
-      Debug.Log((object) "MoregameElementData is Null!!");
+      Debug.Log("MoregameElementData is Null!!");
     }
     else
     {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,7 +32,7 @@ public class MoregameWin : UIElement
     {
       MoregameElementWin moregameElementWin = cellList[index] as MoregameElementWin;
       if (moregameElementWin != null)
-        moregameElementWin.Init(new Action<int>(this.OnClickDownload));
+        moregameElementWin.Init(this.OnClickDownload);
     }
     // Cell contents are filled only after callbacks are set and all data is in place.
     this.Grid.UpdateAllCellData();

@@ -76,7 +76,7 @@ public class OfflineRewardWin : UIElement
   /// </summary>
   private void SetupAdsRewardCoin(double coin)
   {
-    coin *= (double) (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("AdRewardRate");
+    coin *= (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("AdRewardRate");
     string coinText = CurrencyConverter.GetCurrencyIntoString(coin);
     this.AdsRewardCoinLabel.text = CurrencyConverter.RemoveCurrentDigit(coinText);
     this.AdsRewardCoinDigitLabel.text = CurrencyConverter.GetCurrentDigit(coinText);
@@ -97,17 +97,17 @@ public class OfflineRewardWin : UIElement
   {
     // Disabled at once so a second tap cannot start another ad while one is playing.
     this.GetRewardButton.isEnabled = false;
-    SocialService.ShowRewardAds(ADKey.Offline, "Click_OfflineRewardAds", "Complete_OfflineRewardAds", (Action<bool>) (result =>
+    SocialService.ShowRewardAds(ADKey.Offline, "Click_OfflineRewardAds", "Complete_OfflineRewardAds", result =>
     {
       // A failed or skipped video leaves the window open and the reward unpaid; the button comes
       // back through Refresh.
       if (!result)
         return;
-      UIElement.controller.GetStat().AddMoney(MoneyType.Money, this.OfflineRewardCoin * (double) (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("AdRewardRate"));
+      UIElement.controller.GetStat().AddMoney(MoneyType.Money, this.OfflineRewardCoin * (UIElement.controller.GetDataTable(TableDataID.AppConfigInfo) as AppConfigInfoTable).GetData("AdRewardRate"));
       this.OfflineRewardCoin = 0.0;
       SoundService.Instance.PlayFx("reward_cash", false);
       this.Hide();
-    }));
+    });
   }
 
   public override void Hide()
