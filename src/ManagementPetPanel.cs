@@ -23,7 +23,7 @@ public class ManagementPetPanel : UIElement
             return;
         }
 
-        List<EventNPCRewardInfo> npcInfos = npcTable.GetCategory(1);
+        List<EventNPCRewardInfo> npcInfos = npcTable.GetCategory((int)NPCCategory.PET);
 
         if (npcInfos == null || npcInfos.Count <= 0)
             return;
