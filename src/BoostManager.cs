@@ -144,9 +144,9 @@ public class BoostManager
         if (totalBoosts.ContainsKey(floor.MyFloor) && totalBoosts[floor.MyFloor].Count > 0)
         {
             var floorBoost = totalBoosts[floor.MyFloor].GetEnumerator();
-            FloorGradeInfo tupleOriinfo = floor.GetOriginalStat();
+            FloorGradeInfo originalStat = floor.GetOriginalStat();
 
-            if( tupleOriinfo == null)
+            if( originalStat == null)
             {
                 return;
             }
@@ -181,8 +181,8 @@ public class BoostManager
                         {
                             // The value is a percentage; example: cost 1000 with 25 gives open
                             // cost 750, and 100 or more gives 0.
-                            var dnp = floorBoost.Current.Value / 100.0f;
-                            var openCost = tupleOriinfo.Cost - tupleOriinfo.Cost * dnp;
+                            var discountRate = floorBoost.Current.Value / 100.0f;
+                            var openCost = originalStat.Cost - originalStat.Cost * discountRate;
                             floor.SetOpenCost(openCost < 0 ? 0 : openCost);
                         }
                         break;
@@ -211,16 +211,16 @@ public class BoostManager
             {
                 // Profit becomes base profit times the summed rate over 100; example: base 200
                 // with 150 gives 300, not 200 plus 150 percent.
-                double result = tupleOriinfo.Profit * (totalProfitRate / 100);
+                double result = originalStat.Profit * (totalProfitRate / 100);
                 floor.Gainer.SetInfo(floor.Gainer.CoolTime, result);
             }
 
             if (totalSpeedRate > 0 && floor.Gainer != null)
             {
-                float NPS = totalSpeedRate / 100 ;
+                float speedRate = totalSpeedRate / 100 ;
                 // Cool time is base divided by summed rate over 100, floored at 1 second; example:
                 // base 10 with 200 gives 5.
-                var coolTime = tupleOriinfo.CoolTime / NPS;
+                var coolTime = originalStat.CoolTime / speedRate;
                 floor.Gainer.SetInfo(coolTime < 1 ? 1 : coolTime, floor.Gainer.Profit);
             }
         }

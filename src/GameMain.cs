@@ -204,8 +204,8 @@ public class GameMain : MonoBehaviour
 			return false;
 		}
 
-		VIP VIPInfo = CurrentBuilding.NPCsManager.GetVIP(floor);
-		if (VIPInfo == null)
+		VIP vip = CurrentBuilding.NPCsManager.GetVIP(floor);
+		if (vip == null)
 		{
 			return false;
 		}
@@ -214,8 +214,8 @@ public class GameMain : MonoBehaviour
 		for (int i = 0; i < step; i++)
 		{
 			VipInfo vipData = CurrentBuilding.TableData.FindVIPbyFloor(floor) as VipInfo;
-			VipGradeInfo gradeData = CurrentBuilding.TableData.GetVIPGradeData(VIPInfo.ID, VIPInfo.Level + 1) as VipGradeInfo; 
-			if (VIPInfo == null || gradeData == null)
+			VipGradeInfo gradeData = CurrentBuilding.TableData.GetVIPGradeData(vip.ID, vip.Level + 1) as VipGradeInfo; 
+			if (vip == null || gradeData == null)
 			{
 				return false;
 			}
@@ -231,7 +231,7 @@ public class GameMain : MonoBehaviour
 			}
 			
 			//이전 부스트 지우기
-			VipGradeInfo previousGradeData = CurrentBuilding.TableData.GetVIPGradeData(VIPInfo.ID, VIPInfo.Level) as VipGradeInfo; 
+			VipGradeInfo previousGradeData = CurrentBuilding.TableData.GetVIPGradeData(vip.ID, vip.Level) as VipGradeInfo; 
 			BoostInfo boostInfo = CurrentBuilding.TableData.GetData(TableDataID.BoostInfo, previousGradeData.BoostID) as BoostInfo;
 			CurrentBuilding.Boosts.RemoveBoost(BoostOwner.VIP, floor, boostInfo);
 

@@ -73,17 +73,17 @@ public class IdolPetElementWin : UIReuseScrollViewCell
 
         // Boosts between 1e3 and 1e6 are printed whole, with the color tag prepended. Otherwise
         // they are printed as number plus unit suffix.
-        double tmpByDigit = Math.Log10(boost);
-        if (3 < tmpByDigit && tmpByDigit < 6)
+        double boostLog10 = Math.Log10(boost);
+        if (3 < boostLog10 && boostLog10 < 6)
         {
             BoostLabel.text = string.Format(iconString, tagColorStr + boost.ToString());
         }
         else
         {
-            string singleString = CurrencyConverter.GetCurrencyIntoString(boost);
-            string digit = CurrencyConverter.GetCurrentDigit(singleString);
-            singleString = CurrencyConverter.RemoveCurrentDigit(singleString);
-            BoostLabel.text = string.Format(iconString, tagColorStr + singleString + digit);
+            string boostText = CurrencyConverter.GetCurrencyIntoString(boost);
+            string digit = CurrencyConverter.GetCurrentDigit(boostText);
+            boostText = CurrencyConverter.RemoveCurrentDigit(boostText);
+            BoostLabel.text = string.Format(iconString, tagColorStr + boostText + digit);
         }
 
         double money = elementData.Controller.GetStat().GetMoney(MoneyType.Diamond);

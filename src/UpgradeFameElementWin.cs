@@ -48,15 +48,15 @@ public class UpgradeFameElementWin : UIElement {
         tableInfoID = nowLevelInfo.ID;
 
         // SetSpec
-        BoostInfo levelInfo = controller.GetDataTable(TableDataID.BoostInfo , gradeInfo.BoostID) as BoostInfo;        
-        Description.text = levelInfo == null ? string.Empty : levelInfo.Desc;
+        BoostInfo boostInfo = controller.GetDataTable(TableDataID.BoostInfo , gradeInfo.BoostID) as BoostInfo;        
+        Description.text = boostInfo == null ? string.Empty : boostInfo.Desc;
 
         LevelUpButton.enabled = true;
         // Cost shows the raw number with the money prefix, while CostDigit shows only the unit
         // part of the converted text.
         Cost.text = Constants.MoneyPrefix + gradeInfo.Cost.ToString();
-        string cost_ = CurrencyConverter.GetCurrencyIntoString(gradeInfo.Cost);
-        CostDigit.text = CurrencyConverter.GetCurrentDigit(cost_);
+        string costText = CurrencyConverter.GetCurrencyIntoString(gradeInfo.Cost);
+        CostDigit.text = CurrencyConverter.GetCurrentDigit(costText);
 
         nextLevel = gradeInfo.Level;
     }
