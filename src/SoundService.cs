@@ -93,7 +93,7 @@ public class SoundService : MonoBehaviour
                 pool = new List<AudioSource>();
             }
 
-            var ready = Instantiate(pool);
+            var ready = GetIdleSource(pool);
             if (ready != null)
             {
                 ready.loop = loop;
@@ -139,7 +139,7 @@ public class SoundService : MonoBehaviour
         }
     }
 
-    private AudioSource Instantiate(List<AudioSource> pool)
+    private AudioSource GetIdleSource(List<AudioSource> pool)
     {
         var ready = pool.Where(v => !v.isPlaying).FirstOrDefault();
         return ready;
