@@ -36,7 +36,7 @@ public class IdolPetElementWin : UIReuseScrollViewCell
 
         // Type 0 is a money boost and type 2 a POP boost. Type 1 (crystal) leaves boost at 0 and
         // the format string empty, so the label ends up empty.
-        if (elementData.NpcRewardInfo.Type == 0)
+        if (elementData.NpcRewardInfo.Type == (int)MoneyType.Money)
         {
             BoostIconSprite.spriteName = "icon_money_small";
             iconString = elementData.Controller.GetStringInfoText(StableKey.IdolPetMoneyBoost);
@@ -45,12 +45,12 @@ public class IdolPetElementWin : UIReuseScrollViewCell
 
             tagColorStr = "[009100ff]";
         }
-        else if (elementData.NpcRewardInfo.Type == 1)
+        else if (elementData.NpcRewardInfo.Type == (int)MoneyType.Diamond)
         {
             BoostIconSprite.spriteName = "icon_crystal_small";
             BoostLabel.text = string.Empty;
         }
-        else if (elementData.NpcRewardInfo.Type == 2)
+        else if (elementData.NpcRewardInfo.Type == (int)MoneyType.POP)
         {
             BoostIconSprite.spriteName = "icon_pop_small";
             iconString = elementData.Controller.GetStringInfoText(StableKey.IdolPetPopBoost);

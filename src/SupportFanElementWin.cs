@@ -24,20 +24,20 @@ public class SupportFanElementWin : UIReuseScrollViewCell
 
         TitleLabel.text = ElementData.Controller.GetStringInfoText(ElementData.NpcRewardInfo.NpcNameStringKey);
         FanSprite.spriteName = ElementData.NpcRewardInfo.UIIconName;
-        if (ElementData.NpcRewardInfo.Type == 0)
+        if (ElementData.NpcRewardInfo.Type == (int)MoneyType.Money)
         {
             // "[009100ff] Adding <$1> to MONEY rates"
             BoostSprite.spriteName = "icon_money_small";
             string labelSource = ElementData.Controller.GetStringInfoText(42);
             BoostLabel.text = "[009100ff]" + string.Format(labelSource, ElementData.Controller.GetCurrentBuilding().BalanceCalculator.GetEventNPCMoney(ElementData.NpcRewardInfo.AppliedRewardRate));
         }
-        else if (ElementData.NpcRewardInfo.Type == 1)
+        else if (ElementData.NpcRewardInfo.Type == (int)MoneyType.Diamond)
         {
             // 크리스탈
             BoostSprite.spriteName = "icon_crystal_small";
             BoostLabel.text = string.Empty;
         }
-        else if (ElementData.NpcRewardInfo.Type == 2)
+        else if (ElementData.NpcRewardInfo.Type == (int)MoneyType.POP)
         {
             // "[ad51ecff] Adding <$1> to POP rates!",
             BoostSprite.spriteName = "icon_pop_small";
