@@ -72,7 +72,7 @@ public class ShopInfoTable : IInfoTable
 		if(null == Datas)
 			return null;
 
-		return Datas.ContainsKey (key) ? Datas[key] as baseInfo : null;
+		return Datas.ContainsKey (key) ? Datas[key] : null;
 	}
 
 	public ShopInfo GetShopInfo(int key)

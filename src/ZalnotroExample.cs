@@ -422,7 +422,7 @@ public class ZalnotroExample : MonoBehaviour
 
         int buttonCount = buttons.Count;
         // This is ceiling division. For example, 11 buttons with 6 per column give 1 + 1 = 2.
-        int rowCount = (int)(buttonCount / columnCount) + (buttonCount % columnCount > 0 ? 1 : 0);
+        int rowCount = (buttonCount / columnCount) + (buttonCount % columnCount > 0 ? 1 : 0);
 
         // the area for both sides are [0, 10] and [10, 20], respectively.
         float buttonWidth = (width - leftOffset - (2 * leftMargin) - ((rowCount - 1) * horizontalMargin)) / rowCount;
