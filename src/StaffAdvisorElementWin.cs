@@ -253,6 +253,8 @@ public class StaffAdvisorElementWin : UIElement
             return;
         }
 
+        controller.GetStringInfoText(0);
+
         // Level 0 has no current-level row, so the level-1 row supplies the text, formatted with 1
         // as in SetData.
         if(nowLevel == 0)

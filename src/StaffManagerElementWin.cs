@@ -187,7 +187,7 @@ public class StaffManagerElementWin : UIElement
             return;
         }
 
-        string empty = controller.GetStringInfoText(0);
+        controller.GetStringInfoText(0);
 
         // Rebuilds every label from the stored infos in the new language.
         SetData(nowInfo, nowGradeInfo);

@@ -74,6 +74,6 @@ public class TowerElementWin : UIElement
         {
             return;
         }
-        string title = controller.GetStringInfoText(0);
+        controller.GetStringInfoText(0);
     }
 }

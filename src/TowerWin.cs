@@ -80,6 +80,6 @@ public class TowerWin : UIElement
             return;
         }
 
-        string title = controller.GetStringInfoText(0);
+        controller.GetStringInfoText(0);
     }
 }

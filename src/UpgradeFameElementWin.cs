@@ -84,6 +84,6 @@ public class UpgradeFameElementWin : UIElement {
         if (controller == null)
             return;
 
-        string content = controller.GetStringInfoText(0);
+        controller.GetStringInfoText(0);
     }
 }
