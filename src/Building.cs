@@ -33,21 +33,21 @@ public class Building : MonoBehaviour, IEconomyBuilding
     public SpriteRenderer BizTrophy;
 
 
-    public bool AddBuyBoost(ShopInfo infoTable)
+    public bool AddBuyBoost(ShopInfo shopInfo)
     {
-        if (Stat == null || infoTable == null)
+        if (Stat == null || shopInfo == null)
         {
             return false;
         }
 
         // The shop ID must also exist as a BoostInfo row before it is recorded as bought.
-        BoostInfo boostInfoData = TableData.GetData(TableDataID.BoostInfo, infoTable.ID) as BoostInfo;
+        BoostInfo boostInfoData = TableData.GetData(TableDataID.BoostInfo, shopInfo.ID) as BoostInfo;
         if (boostInfoData == null)
         {
             return false;
         }
 
-        Stat.AddBuyBoostShopInfoID(infoTable.ID);
+        Stat.AddBuyBoostShopInfoID(shopInfo.ID);
 
         return true;
     }

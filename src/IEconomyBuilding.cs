@@ -5,5 +5,5 @@ public interface IEconomyBuilding
 {
     double GetDPS();
 
-    bool AddBuyBoost(ShopInfo infoTable);
+    bool AddBuyBoost(ShopInfo shopInfo);
 }

@@ -50,7 +50,7 @@ public class IdolGroupGradeInfoTable : IInfoTable
     /// Linear scan over all rows; returns the first row whose IdolGroupInfoID matches, or null.
     /// Datas must be loaded, since a null Datas throws here.
     /// </summary>
-    public IdolGroupGradeInfo GetIdolGrouopInfo(int IdolGroupInfoID)
+    public IdolGroupGradeInfo GetIdolGroupInfo(int IdolGroupInfoID)
     {
         foreach(KeyValuePair<int, IdolGroupGradeInfo> pair in Datas)
         {

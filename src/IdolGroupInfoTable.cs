@@ -52,7 +52,7 @@ public class IdolGroupInfoTable : IInfoTable
     /// Matches on MemberNum, not on ID. If several groups share a member count, the first one met
     /// in dictionary order wins. This throws if Load failed and Datas is null.
     /// </summary>
-    public IdolGroupInfo GetIdolGrouopInfo(int memberNum)
+    public IdolGroupInfo GetIdolGroupInfo(int memberNum)
     {
 
         foreach(KeyValuePair<int, IdolGroupInfo> pair in Datas)
