@@ -183,7 +183,7 @@ public class UIController {
         if (building == null)
             return;
 
-        DummyBuildingWin buildingWin = uiMgr.GetWindow("DummyBuildingWin") as DummyBuildingWin;
+        DummyBuildingWin buildingWin = uiMgr.GetWindow(WinNames.BuildingWin) as DummyBuildingWin;
         if (buildingWin != null)
         {
             buildingWin.ChangeUISkin(building.UIFloorResName);

@@ -149,7 +149,7 @@ public class UIManager : UIElement {
             //send point = 0 , this Action not used
         });
 
-        DummyBuildingWin buildingWin = GetWindow("DummyBuildingWin") as DummyBuildingWin;
+        DummyBuildingWin buildingWin = GetWindow(WinNames.BuildingWin) as DummyBuildingWin;
         if (buildingWin != null)
         {
             buildingWin.ClearChildWin();
@@ -163,7 +163,7 @@ public class UIManager : UIElement {
     public void ClearMap() {
         controller.GetCurrentBuilding().Clear(false);
 
-        DummyBuildingWin buildingWin = GetWindow("DummyBuildingWin") as DummyBuildingWin;
+        DummyBuildingWin buildingWin = GetWindow(WinNames.BuildingWin) as DummyBuildingWin;
         if (buildingWin != null)
         {
             buildingWin.ClearChildWin();
