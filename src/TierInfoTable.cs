@@ -56,8 +56,7 @@ public class TierInfoTable : IInfoTable
 		if(null == Datas)
 			return null;
 
-		// The cast only narrows the type for the interface; a missing key still gives null.
-		return Datas.ContainsKey (key) ? Datas[key] as baseInfo : null;
+		return Datas.ContainsKey (key) ? Datas[key] : null;
 	}
 
 	/// <summary>
