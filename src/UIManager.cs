@@ -488,7 +488,7 @@ public class UIManager : UIElement {
     }
 
     /// <summary>
-    /// 언어를 바꾸는 156역할
+    /// 언어를 바꾸는 역할
     /// </summary>
     /// <param name="type">EN KR</param>
     public override void ChangeLanauge(LanguageType type)
