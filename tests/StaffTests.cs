@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: the staff window from the bottom HUD, its VIP (manager) tab, quick buy and advisor tab.
+// The staff window from the bottom HUD, its VIP (manager) tab, quick buy and advisor tab.
 public class StaffTests
 {
     const string Vip = "UI Root/StaffWin/VIPGrid/StaffManagerElement(Clone)#";
