@@ -142,10 +142,8 @@ public class DummyFloorWin : UIElement
                 else
                 {
                     String costString = CurrencyConverter.GetCurrencyIntoString(upgradeLevelData.Cost);
-                    costString = CurrencyConverter.RemoveCurrentDigit(costString);
-                    OpenFloorCost.text = costString;
-
-                    OpenFloorCostDigit.text = CurrencyConverter.GetCurrentDigit(CurrencyConverter.GetCurrencyIntoString(upgradeLevelData.Cost));
+                    OpenFloorCost.text = CurrencyConverter.RemoveCurrentDigit(costString);
+                    OpenFloorCostDigit.text = CurrencyConverter.GetCurrentDigit(costString);
                 }
                 
             }
